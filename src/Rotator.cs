@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class Rotator : MonoBehaviour {
+
+	public int Rotated;
+	
+	void Awake()
+	{
+		// Only past level 6 is a random flip chosen; Range(0, 2) yields 0 or 1.
+		if(GAME_CONTROLLER.Level > 6)
+		{
+			Rotated = Random.Range(0, 2);
+		}
+		else
+		{
+			Rotated = 0;
+		}
+	}
+	
+	// Use this for initialization
+	void Start () {
+
+		Vector3 temp = transform.rotation.eulerAngles;
+		Vector3 temp2 = transform.position;
+		if(Rotated==1)
+		{
+			// A flip turns it 180 degrees about y and moves it 8 units forward on z.
+			temp.y = 180f;
+			temp2.z = transform.position.z + 8f;
+		}
+		
+		transform.position = temp2;
+		// Rotate adds the current angles again, so the result is not a plain set.
+		transform.Rotate(temp);
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class TutorController : MonoBehaviour {
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+
+}

@@ -121,7 +121,7 @@ public class BonusControllerFR : MonoBehaviour
 
     void TrickChange(ActionEvents.Actions action)
     {
-        if (action == ActionEvents.Actions.None)
+        if (action == ActionEvents.Actions.Normal)
           return;
         else
             Invoke("_BonusUp", 0.001f);
@@ -314,7 +314,7 @@ public class BonusControllerFR : MonoBehaviour
     /// </summary>
     public void BonusDown(Character.Identification ident, bool temp1, Transform temp2)
     {
-        if (ident != Character.Identification.MAIN)
+        if (ident != Character.Identification.Player)
             return;
 
         timeDeltaXFactor = 0.5f;

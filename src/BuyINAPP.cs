@@ -135,7 +135,7 @@ public class BuyINAPP : MonoBehaviour
     }
 	
 	//Buy INAPP Ads
-	public void BuyINAPPAds(DDDItemBase temp)  {
+	public void BuyINAPPAds(PELLATORItemBase temp)  {
 		AMEvents.Ad.Banner.DisableAd();
 		PlayerPrefsHelper.SetInt("NoAds", 1);
 		gameObject.GetComponent<TweenScale>().enabled = true;

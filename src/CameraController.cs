@@ -280,7 +280,7 @@ public class CameraController : MonoBehaviour
     //Функция для описания поворота влево и вправо по оси Y
     private void NewRotate()
     {
-        if (GlobalControllerFR.Instance.State != GlobalControllerFR.StateControlFR.Game)
+        if (GlobalControllerFR.Instance.State != GlobalControllerFR.GlobalControllerFRState.Normal)
         {
             return;
         }
@@ -662,7 +662,7 @@ public class CameraController : MonoBehaviour
     private void ActivateCamera_DeathMode(Character.Identification ident, bool death, Transform hips)
     {
         // Deaths of non-player characters are ignored.
-        if (ident != Character.Identification.player)
+        if (ident != Character.Identification.Player)
         {
             return;
         }

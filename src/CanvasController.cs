@@ -3,8 +3,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using DDD;
-using AssemblyCSharp;
 
 /// <summary>
 /// Launcher menu controller: panel navigation, coin label, in-app purchase handling, and the
@@ -557,7 +555,7 @@ public class CanvasController : MonoBehaviour
         CustomeAnality.button_ads_remove();
     }
 
-    public void RemoveAdsComplete(DDDItemBase temp)
+    public void RemoveAdsComplete(PELLATORItemBase temp)
     {
 
         SoundPlayer.Instance.Play("menu_buy", 1);
@@ -589,7 +587,7 @@ public class CanvasController : MonoBehaviour
 
     }
 
-    public void BuyFail(DDDItemBase temp)
+    public void BuyFail(PELLATORItemBase temp)
     {
         CustomeInterstitial.instance.Show();
         CustomeAnality.inapp_fail(0);

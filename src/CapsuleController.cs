@@ -1,5 +1,5 @@
 using UnityEngine;
-using Character;
+using static Character;
 
 /// <summary>
 /// Resizes and shifts the runner's capsule collider to match the current move, and toggles gravity

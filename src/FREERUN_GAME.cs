@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Character;
+using static Character;
 using static ActionEvents;
 using UnityEngine.SocialPlatforms;
 

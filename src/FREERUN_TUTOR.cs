@@ -265,7 +265,7 @@ public class FREERUN_TUTOR : MonoBehaviour
 	/// </summary>
 	void CustomePause()
 	{
-		if (GlobalControllerFR.Instance.State == Global.GameState.Started)
+		if (GlobalControllerFR.Instance.State == GlobalControllerFR.GlobalControllerFRState.Normal)
 			GlobalControllerFR.Instance.OnPauseButton_Click();
 	}
 
@@ -533,7 +533,7 @@ public class FREERUN_TUTOR : MonoBehaviour
 			return;
 
 		// Если трик совсем новый, то начисляем очки
-		if (action != ActionEvents.Actions.NoAction)
+		if (action != ActionEvents.Actions.Normal)
 		{
 			if (ScoreAnimation.instance)
 			{

@@ -19,6 +19,14 @@ public class PELLATORStoreBase
 		fail = f;
 	}
 
+	public virtual void Init( PELLATORItemBase[] items ) {
+		InitializeFailed();
+	}
+
+	public virtual bool Restore() {
+		return false;
+	}
+
 	public virtual void InitializeFailed() {
 		onInit( false );
 		Debug.LogError( "[DDDSTORE]: Can't init store plug-in" );

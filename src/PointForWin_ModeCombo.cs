@@ -55,7 +55,7 @@ public class PointForWin_ModeCombo : MonoBehaviour {
     }
 
 	void OnTriggerEnter(Collider coll) {
-		if(coll.CompareTag("Player") && GlobalControllerFR.Instance.State == GlobalControllerFR.GameState.Play) {
+		if(coll.CompareTag("Player") && GlobalControllerFR.Instance.State == GlobalControllerFR.GlobalControllerFRState.Normal) {
 			if(isActive) {
 			for(int i = 0; i < particle.Length; i++) {
 				particle[i].Stop();

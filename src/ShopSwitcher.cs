@@ -22,7 +22,7 @@ public class ShopSwitcher : MonoBehaviour {
 			DontDestroyOnLoad(gameObject);
 
 			if (UnityIAPShop) {
-				Destroy (GetComponent<DDDStoreManager> ());
+				Destroy (GetComponent<PELLATORStoreManager> ());
 			}
 
 			// With both flags set, both store components are removed.

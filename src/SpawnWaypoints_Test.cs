@@ -68,7 +68,7 @@ public class SpawnWaypoints_Test : MonoBehaviour
     }
     void SpawnNewWayPointMandatory(Character.Identification ident, bool isClimbing)
     {
-        if (ident != Character.Identification.player)
+        if (ident != Character.Identification.Player)
             return;
 
         if (isClimbing)
@@ -115,7 +115,7 @@ public class SpawnWaypoints_Test : MonoBehaviour
             lastSpawnedWayPointPosition = newWayPoint.position;
         }
         // Rescheduling stops once the game leaves Playing, unless no controller exists.
-        if (GlobalControllerFR.Instance == null || GlobalControllerFR.Instance.State == GlobalControllerFR.GlobalControllerFRState.Playing)
+        if (GlobalControllerFR.Instance == null || GlobalControllerFR.Instance.State == GlobalControllerFR.GlobalControllerFRState.Normal)
         {
             Invoke("SpawnNewWayPoint", speedSpawnWayPoint);
         }

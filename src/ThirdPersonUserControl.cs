@@ -86,7 +86,7 @@ public class ThirdPersonUserControl : MonoBehaviour
     /// </summary>
     void FindObstacles_ChangeCling(Character.Identification ident, bool cling)
     {
-        if(ident==Character.Identification.Main)
+        if(ident==Character.Identification.Player)
         _controlState=cling? ControlState.Character:ControlState.Camera;
     }
 
@@ -148,7 +148,7 @@ public class ThirdPersonUserControl : MonoBehaviour
 
 	void Update()
 	{
-		if(GlobalControllerFR.Instance.State==GlobalControllerFR.GameState.InGameVenv_2)
+		if(GlobalControllerFR.Instance.State==GlobalControllerFR.GlobalControllerFRState.Normal)
 		{
 			// Keyboard and mouse actions work only in the InGameVenv_2 state. The flag is consumed
 			// by the next FixedUpdate.
@@ -267,7 +267,7 @@ if(Active)
 		/// </summary>
 		void ChangeAliveStatus(Character.Identification ident, bool dead, Transform rig)
     {
-        if(ident==Character.Identification.Main)
+        if(ident==Character.Identification.Player)
 		Active=!dead;
     }
 

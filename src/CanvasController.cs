@@ -455,6 +455,7 @@ public class CanvasController : MonoBehaviour
     {
         MenuState = State.Choosemode;
         LocationIndex = locationIndex;
+        PlayerPrefsHelper.SetInt("ChosenLocation", locationIndex);
         // Only indices 0 and 1 have mode panels; other values switch no panel but still show Back.
         switch (locationIndex)
         {

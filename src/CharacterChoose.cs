@@ -185,6 +185,7 @@ public class CharacterChoose : MonoBehaviour
 
 		// The game scene reads this preference to spawn the chosen runner.
 		PlayerPrefsHelper.SetInt("ChosenCharacter", index); //We need to set current character index in preferences
+		MenuModeElement.ChooseCharacter(index);
 		PlayerPrefsHelper.SetInt("GameType", 0);
 		PlayerPrefsHelper.SetString("GameMode", "FreeRun");
 

@@ -1137,6 +1137,9 @@ public class FREERUN_GAME : MonoBehaviour
         SetTopScore();
         Freerun_PlayTime();
         SoundPlayer.Instance.Play("Parcour Win Final");
+        // As FREERUN_TUTOR's win: the rate-us window once, when online.
+        if (PlayerPrefsHelper.GetInt("RateUs", 0) == 0 && Application.internetReachability != NetworkReachability.NotReachable)
+            RateUsCheck();
         GlobalControllerFR.Instance.OnWon();
 
         TestReward2xCheck();

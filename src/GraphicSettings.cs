@@ -7,4 +7,10 @@ public class GraphicSettings : MonoBehaviour
 {
 	public delegate void ChangeGraphicsEvent(float level);
 	public static event ChangeGraphicsEvent ChangeGraphics = delegate { };
+
+	// The settings panel's graphics change is this setting's change.
+	static GraphicSettings()
+	{
+		SettingsPanelFR.GraphicsSettingsChanged += level => ChangeGraphics(level);
+	}
 }

@@ -14,7 +14,7 @@ public class StartWindow : MonoBehaviour {
         mode = PlayerPrefsHelper.GetInt("ChosenMode");
         // In modes 3 and 7 past the first checkpoint round, or mode 1 after its first round, the
         // window removes itself at once.
-        if ((mode == 3 && PlayerPrefsHelper.GetInt("FR_ModeCheckpointForOneCombo_Round") > 1) || (mode == 7 && PlayerPrefsHelper.GetInt("FR_ModeCheckpointForOneCombo_Round") > 1) || (mode == 1 && PlayerPrefsHelper.GetInt("FR_ScoresMode_Round") != 0))
+        if ((mode == 3 && PlayerPrefsHelper.GetInt("FR_ModeCheckpointForOneCombo_Round") > 1) || (mode == 7 && PlayerPrefsHelper.GetInt("FR_ModeCheckpointForOneCombo_Round") > 1) || (mode == 1 && PlayerPrefsHelper.GetInt("FR_ScoresMode_Loc_" + PlayerPrefsHelper.GetInt("ChosenLocation") + "_Round") != 0))
         {
             DestroyObject(gameObject);
         }

@@ -189,7 +189,7 @@ public class ThirdPersonUserControl : MonoBehaviour
         {
             // This rescales input past the dead zone so that full tilt still reaches 1. deadZone
             // must stay below 1. With deadZone 0.2 and h 0.6: (0.6-0.2)*1.25 = 0.5.
-            h = (h - deadZone) * (1 + deadZone / (1 - deadZone));
+            h = (h - Mathf.Sign(h) * deadZone) * (1 + deadZone / (1 - deadZone));
             // Squaring while keeping the sign gives finer control at small tilts, so 0.5 becomes
             // 0.25. Only h is squared; v stays linear.
             h = h * Mathf.Abs(h);
@@ -201,7 +201,7 @@ public class ThirdPersonUserControl : MonoBehaviour
         }
         else
         {
-            v = (v - deadZone) * (1 + deadZone / (1 - deadZone));
+            v = (v - Mathf.Sign(v) * deadZone) * (1 + deadZone / (1 - deadZone));
         }
 
         MovingActivator(h, v);

@@ -215,6 +215,7 @@ public class CanvasController : MonoBehaviour
             else
             {
                 isNoAdsBlocked = true;
+                CustomeInterstitial.blockInterstitial = true;
             }
         }
         else

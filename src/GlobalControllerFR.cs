@@ -371,6 +371,7 @@ public class GlobalControllerFR : MonoBehaviour
 		SettingsPanelFR.CheckControl += ChangeControl;
 
 		FREERUN_GAME.RateUsCheck += OpenRateUsWindow;
+		FREERUN_TUTOR.RateUsCheck += OpenRateUsWindow;
 	}
 
 	void Unsubscribe()
@@ -402,6 +403,7 @@ public class GlobalControllerFR : MonoBehaviour
 		SettingsPanelFR.CheckControl -= ChangeControl;
 
 		FREERUN_GAME.RateUsCheck -= OpenRateUsWindow;
+		FREERUN_TUTOR.RateUsCheck -= OpenRateUsWindow;
 	}
 
 

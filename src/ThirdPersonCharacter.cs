@@ -79,8 +79,9 @@ public class ThirdPersonCharacter : MonoBehaviour
             move.Normalize();
 
         float turn = Mathf.Atan2(Vector3.Dot(move, transform.right), Vector3.Dot(move, transform.forward));
-        if (move.magnitude > 0f)
-            transform.rotation = Quaternion.LookRotation(Vector3.Lerp(transform.forward, move, Time.deltaTime * m_TurnSpeed));
+        Vector3 flat = new Vector3(move.x, 0f, move.z);
+        if (flat.magnitude > 0f)
+            transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(flat), Time.deltaTime * m_TurnSpeed);
 
         if (crouch != m_Crouching)
         {

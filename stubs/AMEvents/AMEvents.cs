@@ -1,5 +1,6 @@
 // Stand-in for the ads SDK's event API (namespace AMEvents): app pause/resume events, interstitial,
-// rewarded video and banner. No ad network: a Show plays its ad through at once.
+// rewarded video and banner. No ad network: a Show plays its ad through at once; the host clicks the
+// cross-promotion with Ad.ClickCross() and says with RewardedVideo.Available whether a video is at hand.
 using System;
 
 namespace AMEvents
@@ -15,6 +16,12 @@ namespace AMEvents
 	{
 		// A click on the ad's cross-promotion (the game answers with its ad-removal offer).
 		public static event Action CrossClicked;
+
+		// Host side: the player clicks the ad's cross-promotion.
+		public static void ClickCross()
+		{
+			if (CrossClicked != null) CrossClicked();
+		}
 
 		public static class Interstitial
 		{
@@ -33,8 +40,10 @@ namespace AMEvents
 			public static event Action Closed;
 			public static event Action Ready;
 
-			// A video is always at hand.
-			public static bool IsReady() { return true; }
+			// Host side: whether a video is at hand (the network may have none to give).
+			public static bool Available = true;
+
+			public static bool IsReady() { return Available; }
 
 			// Watched to the end: Impression, the reward (one unit), Closed; then the next video is ready.
 			public static void Show()

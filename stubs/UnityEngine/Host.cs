@@ -74,6 +74,9 @@ namespace UnityEngine
 
 		static void Frame()
 		{
+			// A Destroy the host made between frames (a click) belongs to the frame that just ended: done
+			// before this frame's scripts run.
+			DestroyDue();
 			Input.BeginFrame();
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += frameTime;
@@ -96,11 +99,7 @@ namespace UnityEngine
 			RunCoroutines(false);
 			Call("LateUpdate");
 			RunCoroutines(true);
-			foreach (var d in destroyQueue.Where(d => d.due <= Time.time).ToList())
-			{
-				destroyQueue.Remove(d);
-				if (d.target) DestroyNow(d.target);
-			}
+			DestroyDue();
 			if (pendingScene != null)
 			{
 				string name = pendingScene;
@@ -108,6 +107,15 @@ namespace UnityEngine
 				LoadNow(name);
 			}
 			Time.frameCount++;
+		}
+
+		static void DestroyDue()
+		{
+			foreach (var d in destroyQueue.Where(d => d.due <= Time.time).ToList())
+			{
+				destroyQueue.Remove(d);
+				if (d.target) DestroyNow(d.target);
+			}
 		}
 
 		internal static IEnumerable<GameObject> ActiveObjects() { return objects.Where(g => g.activeInHierarchy).ToList(); }
@@ -179,11 +187,12 @@ namespace UnityEngine
 			if (m.enabled && m.gameObject.activeInHierarchy && !m.destroyed) m.SendMessageToSelf("OnEnable", null);
 		}
 
-		internal static void HierarchyActivated(GameObject g, bool active)
+		// destroying: the active hierarchy is about to go, so its behaviours get OnDisable as on deactivation.
+		internal static void HierarchyActivated(GameObject g, bool active, bool destroying = false)
 		{
 			foreach (Transform t in g.transform.SelfAndDescendants(true).ToList())
 			{
-				if (t.gameObject.activeInHierarchy != active || (t != g.transform && !t.gameObject.activeSelf)) continue;
+				if (t.gameObject.activeInHierarchy != (active || destroying) || (t != g.transform && !t.gameObject.activeSelf)) continue;
 				foreach (MonoBehaviour m in t.gameObject.components.OfType<MonoBehaviour>().ToList())
 				{
 					if (active) Activate(m);
@@ -203,7 +212,7 @@ namespace UnityEngine
 			if (o.destroyed) return;
 			if (o is GameObject g)
 			{
-				if (g.activeInHierarchy) HierarchyActivated(g, false);
+				if (g.activeInHierarchy) HierarchyActivated(g, false, true);
 				foreach (Transform t in g.transform.SelfAndDescendants(true).ToList())
 				{
 					foreach (Component c in t.gameObject.components.ToList()) Remove(c);

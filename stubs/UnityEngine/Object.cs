@@ -112,6 +112,12 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = this;
 			c.name = name;
+			if (c is RectTransform rect && !(components[0] is RectTransform))
+			{
+				rect.TakePlaceOf(transform);
+				components[0] = rect;
+				return rect;
+			}
 			components.Add(c);
 			if (messages && activeInHierarchy) Host.Activate(c);
 			return c;

@@ -13,8 +13,19 @@ namespace UnityEngine
 		Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
 		public Vector3 localPosition;
-		public Quaternion localRotation = Quaternion.identity;
+		Quaternion rotationLocal = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
+
+		// Unity normalizes the rotation it is given; a zero quaternion becomes the identity.
+		public Quaternion localRotation
+		{
+			get { return rotationLocal; }
+			set
+			{
+				float m = (float)System.Math.Sqrt(Quaternion.Dot(value, value));
+				rotationLocal = m < 1e-6f ? Quaternion.identity : new Quaternion(value.x / m, value.y / m, value.z / m, value.w / m);
+			}
+		}
 
 		public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
@@ -32,6 +43,17 @@ namespace UnityEngine
 			if (p != null) p.children.Add(this);
 			if (worldPositionStays) { position = pos; rotation = rot; }
 			if (was != gameObject.activeInHierarchy) Host.HierarchyActivated(gameObject, !was);
+		}
+
+		// Unity replaces the Transform of an object that is given a RectTransform: this one takes its place.
+		internal void TakePlaceOf(Transform old)
+		{
+			localPosition = old.localPosition; rotationLocal = old.rotationLocal; localScale = old.localScale;
+			parentTransform = old.parentTransform;
+			if (parentTransform != null) parentTransform.children[parentTransform.children.IndexOf(old)] = this;
+			foreach (Transform c in old.children) c.parentTransform = this;
+			children.AddRange(old.children);
+			old.children.Clear();
 		}
 
 		internal void SetParentQuietly(Transform p)

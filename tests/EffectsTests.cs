@@ -1,0 +1,339 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>Issue 9, groups 7-8: scene effects and small tools, one short check per script.</summary>
+	public class EffectsTests : IDisposable
+	{
+		// The death flag is static: leave the hero alive for the next test.
+		public void Dispose() { CollideControl.death = false; }
+
+		// Settings read from the prefs and the runner hero at z = 0.
+		static Transform Scene(int level = 0, int gameType = 0)
+		{
+			Engine.Fresh();
+			PlayerPrefs.SetInt("Level", level);
+			PlayerPrefs.SetInt("GameType", gameType);
+			Engine.Make<GAME_CONTROLLER>().Wake();
+			Engine.Make<CollideControl>().Wake();
+			return Engine.Make<NewBehaviourScript>("hero").Wake().transform;
+		}
+
+		static void Near(Vector3 a, Vector3 b) { Assert.True((a - b).magnitude < 0.01f, a + " is not " + b); }
+
+		[Fact]
+		public void RotatorTurnsAndShiftsAFlippedBlock()
+		{
+			Scene(7);
+			var block = Engine.Make<Rotator>();
+			block.transform.position = new Vector3(0, 0, 10);
+			block.Wake();
+			block.Rotated = 1;
+			Host.Frames(1);
+			Near(new Vector3(0, 0, 18), block.transform.position);
+			Near(Vector3.back, block.transform.forward);
+		}
+
+		[Fact]
+		public void PropsSpinAndMoversGoForward()
+		{
+			Scene();
+			var fan = Engine.Make<RotateProps>();
+			fan.force = 90;
+			fan.Wake();
+			var car = Engine.Make<move>().Wake();
+			Host.Seconds(1);
+			Assert.InRange(Vector3.Angle(fan.transform.right, Vector3.up), 0f, 3f);
+			Assert.InRange(car.transform.position.z, 4.8f, 5.01f);
+		}
+
+		[Fact]
+		public void MeshBlinksWhileTheHeroIsClose()
+		{
+			var hero = Scene();
+			var flicker = Engine.Make<MeshFlicker>();
+			var mesh = new GameObject("mesh").AddComponent<SkinnedMeshRenderer>();
+			mesh.transform.SetParent(flicker.transform);
+			flicker.transform.position = new Vector3(0, 0, 1);
+			flicker.Wake();
+			bool blinked = false;
+			for (int i = 0; i < 20; i++)
+			{
+				Host.Frames(1);
+				blinked |= !mesh.enabled;
+			}
+			Assert.True(blinked);
+			hero.position = new Vector3(0, 0, 10);
+			Host.Frames(2);
+			Assert.True(mesh.enabled);
+			Assert.False(flicker.IsInvoking());
+		}
+
+		[Fact]
+		public void LightBlinksOncePerSecond()
+		{
+			Scene();
+			var lamp = Engine.Make<light>().Wake();
+			Host.Frames(1);
+			Host.Seconds(1.1f);
+			Assert.False(lamp.gameObject.activeSelf);
+			Host.Seconds(0.5f);
+			Assert.True(lamp.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void ShadowIsMirroredOnTheTrainTrack()
+		{
+			Scene(0, 1);
+			var shadow = Engine.Make<shadowRotator>();
+			shadow.transform.localRotation = Quaternion.Euler(0, 30, 0);
+			shadow.Wake();
+			Host.Frames(1);
+			Assert.True(Quaternion.Angle(Quaternion.Euler(0, -30, 0), shadow.transform.localRotation) < 0.1f);
+		}
+
+		[Fact]
+		public void DeathSwitchesTheShadowForTheDeathProjector()
+		{
+			Scene();
+			var shadow = Engine.Make<ProjectorOff>();
+			var own = shadow.gameObject.AddComponent<Projector>();
+			shadow.deathProjector = new GameObject("death", typeof(Projector));
+			shadow.Wake();
+			Host.Frames(2);
+			Assert.True(own.enabled);
+			Assert.False(shadow.deathProjector.GetComponent<Projector>().enabled);
+			CollideControl.death = true;
+			Host.Frames(1);
+			Assert.False(own.enabled);
+			Assert.True(shadow.deathProjector.GetComponent<Projector>().enabled);
+		}
+
+		[Fact]
+		public void AnythingInTheLowZoneHidesCLow()
+		{
+			Scene();
+			var cLow = new GameObject("c_low");
+			var zone = Engine.Make<low>();
+			zone.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+			zone.Wake();
+			new GameObject("body").AddComponent<BoxCollider>();
+			Host.Frames(3);
+			Assert.False(cLow.activeSelf);
+		}
+
+		[Fact]
+		public void TextScalesBackToOne()
+		{
+			Scene();
+			var effect = Engine.Make<TextEffect>();
+			effect.gameObject.AddComponent<RectTransform>();
+			effect.gameObject.AddComponent<Text>();
+			effect.value = 2;
+			effect.Wake();
+			Host.Frames(1);
+			Assert.Equal(2f, effect.transform.localScale.x);
+			Host.Seconds(2);
+			Assert.InRange(effect.transform.localScale.x, 1f, 1.05f);
+		}
+
+		[Fact]
+		public void TrickPictureCyclesItsSprites()
+		{
+			Scene();
+			var trick = Engine.Make<AnimateTrick>();
+			var image = trick.gameObject.AddComponent<Image>();
+			trick.texture.AddRange(new[] { new Sprite(), new Sprite(), new Sprite() });
+			trick.timer = 0.1f;
+			trick.Wake();
+			Host.Frames(1);
+			Assert.Same(trick.texture[0], image.sprite);
+			Host.Frames(6);
+			Assert.Same(trick.texture[1], image.sprite);
+			Host.Frames(10);
+			Assert.Same(trick.texture[0], image.sprite);
+		}
+
+		[Fact]
+		public void ButtonPopsOnlyWhenPressed()
+		{
+			Scene();
+			var button = Engine.Make<ButtonAnimation>();
+			var pop = button.gameObject.AddComponent<TweenScale>();
+			pop.to = Vector3.one * 1.2f;
+			button.Wake();
+			Host.Frames(3);
+			Assert.False(pop.enabled);
+			Assert.Equal(1f, button.transform.localScale.x);
+			button.AnimateButton();
+			Host.Frames(3);
+			Assert.True(button.transform.localScale.x > 1f);
+		}
+
+		[Fact]
+		public void PointerSitsOnTheScreenEdgeTowardsAnOffScreenTarget()
+		{
+			Scene();
+			var arrows = Engine.Make<Arrows>();
+			arrows.m_Camera = new GameObject("camera").AddComponent<Camera>();
+			arrows.m_Target = new GameObject("target").transform;
+			arrows.m_Target.position = new Vector3(100, 0, 10);
+			arrows.m_Pointer = new GameObject("pointer").AddComponent<RectTransform>();
+			arrows.Wake();
+			Host.Frames(1);
+			Assert.Equal(Screen.width / 2f - 1, arrows.m_Pointer.anchoredPosition.x, 2);
+			arrows.m_Target.position = new Vector3(1, 0, 10);
+			Host.Frames(1);
+			Assert.Equal(arrows.m_Camera.WorldToScreenPoint(arrows.m_Target.position).x - Screen.width / 2f, arrows.m_Pointer.anchoredPosition.x, 2);
+		}
+
+		[Fact]
+		public void BuildingBlockStartsWhenTheHeroNears()
+		{
+			var hero = Scene();
+			var block = Engine.Make<ActivatorConstruction>("Stroika_Block_1");
+			block.transform.position = new Vector3(0, 0, 30);
+			block.onDist = 5;
+			var sound = block.gameObject.AddComponent<AudioSource>();
+			sound.enabled = false;
+			var anim = block.gameObject.AddComponent<Animation>();
+			anim.clip = new AnimationClip();
+			block.enemyActivatedBefore = new[] { new GameObject("before").transform };
+			block.enemyActivatedAfter = new[] { new GameObject("after").transform };
+			block.Wake();
+			Host.Frames(2);
+			Assert.False(anim.isPlaying || sound.enabled || block.enemyActivatedAfter[0].gameObject.activeSelf);
+			hero.position = new Vector3(0, 0, 20);
+			Host.Frames(1);
+			Assert.True(anim.isPlaying && sound.enabled && sound.volume > 0);
+			Assert.True(block.enemyActivatedAfter[0].gameObject.activeSelf);
+			Assert.False(block.enemyActivatedBefore[0].gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void LightmapDataIsAppliedToTheRenderers()
+		{
+			Engine.Fresh();
+			var maps = Engine.Make<SceneAssetBundleLightmaps>();
+			var wall = new GameObject("wall").AddComponent<MeshRenderer>();
+			// The scene's serialized data, as Unity would load it.
+			Type infoType = typeof(SceneAssetBundleLightmaps).GetNestedType("RendererInfo", BindingFlags.NonPublic);
+			object info = Activator.CreateInstance(infoType);
+			infoType.GetField("renderer").SetValue(info, wall);
+			infoType.GetField("lightmapIndex").SetValue(info, 2);
+			infoType.GetField("lightmapOffsetScale").SetValue(info, new Vector4(1, 1, 0.5f, 0));
+			Array infos = Array.CreateInstance(infoType, 1);
+			infos.SetValue(info, 0);
+			typeof(SceneAssetBundleLightmaps).GetField("m_RendererInfo", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(maps, infos);
+			maps.Wake();
+			Assert.Equal(2, wall.lightmapIndex);
+			Assert.Equal(0.5f, wall.lightmapScaleOffset.z);
+		}
+
+		// Group 8: small tools
+
+		[Fact]
+		public void LoggerShowsEveryMessageAndClears()
+		{
+			Engine.Fresh();
+			var log = Engine.Make<logger>();
+			var text = log.gameObject.AddComponent<Text>();
+			log.Wake();
+			Debug.LogWarning("low fuel");
+			Assert.EndsWith("[Warning]: low fuel\n", text.text);
+			log.Clear();
+			Assert.Equal("", text.text);
+		}
+
+		[Fact]
+		public void LinksOpenTheStorePageAndPromoCloses()
+		{
+			Engine.Fresh();
+			new GameObject("link").AddComponent<link>().ToLink();
+			Assert.StartsWith("https://play.google.com/store/apps/details?id=", Application.openedUrls.Last());
+			var ad = new GameObject("promo").AddComponent<promo>();
+			ad.ToLink();
+			Assert.StartsWith("https://play.google.com/store/apps/details?id=", Application.openedUrls.Last());
+			ad.ClosePromoScreen();
+			Assert.False(ad.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void CloseXClosesItsPanelAndShowsAnInterstitial()
+		{
+			Engine.Fresh();
+			Engine.Make<CustomeInterstitial>().Wake();
+			var panel = new GameObject("panel");
+			var x = Engine.Make<closeX>("x", panel.transform).Wake();
+			int shown = 0;
+			Action count = () => shown++;
+			AMEvents.Ad.Interstitial.Impression += count;
+			x.Close();
+			AMEvents.Ad.Interstitial.Impression -= count;
+			Assert.False(panel.activeSelf);
+			Assert.Equal(1, shown);
+		}
+
+		[Fact]
+		public void RestartReloadsTheScene()
+		{
+			Engine.Fresh();
+			int built = 0;
+			Host.RegisterScene("level", 1, () => built++);
+			Host.LoadScene("level");
+			var ui = new GameObject("ui").AddComponent<UI_Controller>();
+			ui.ButtonRestart();
+			Host.Frames(1);
+			Assert.Equal(2, built);
+			Assert.False(ui);
+		}
+
+		[Fact]
+		public void ScrollBarAndThumbKeepInStep()
+		{
+			Engine.Fresh();
+			var barView = Engine.Make<ScrollViewBar>("bar");
+			var bar = barView.gameObject.AddComponent<UIProgressBar>();
+			var thumb = Engine.Make<ScrollViewDragThumb>("thumb");
+			var slider = thumb.gameObject.AddComponent<UISlider>();
+			barView.slider = slider;
+			thumb.bar = bar;
+			bar.onChange.Add(barView.OnBarChange);
+			slider.onChange.Add(thumb.OnChangePosition);
+			barView.Wake();
+			thumb.Wake();
+			Host.Frames(1);
+			bar.value = 0.3f;
+			Assert.Equal(0.3f, slider.value);
+			slider.value = 0.7f;
+			Assert.Equal(0.7f, bar.value);
+		}
+
+		[Fact]
+		public void EditorToolsBuildTheQuadAndTheLightProbes()
+		{
+			Engine.Fresh();
+			var box = new GameObject("frame").AddComponent<BoxCollider>();
+			box.size = new Vector3(2, 3, 4);
+			var quad = new GameObject("quad").AddComponent<BuildQuad>();
+			quad.transform.SetParent(box.transform);
+			quad.Build();
+			Near(new Vector3(2, 3, 4), quad.transform.localScale);
+			Near(new Vector3(0, 0, -2), quad.transform.localPosition);
+			Near(Vector3.back, quad.transform.forward);
+
+			var probes = box.gameObject.AddComponent<CreateLightProbe>();
+			probes.Create();
+			var groups = box.GetComponentsInChildren<LightProbeGroup>();
+			Assert.Equal(2, groups.Length);
+			Assert.Equal(new[] { Vector3.zero }, groups[1].probePositions);
+			probes.Delete();
+			Assert.Empty(box.GetComponentsInChildren<LightProbeGroup>());
+		}
+	}
+}

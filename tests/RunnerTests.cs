@@ -1,0 +1,722 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>Issue 9, groups 1-6: runner scoring, runner shop and selection, ragdoll scoring, records, lane hints, soccer.</summary>
+	public class RunnerTests : IDisposable
+	{
+		// The death flag is static: leave the hero alive for the next test.
+		public void Dispose() { CollideControl.death = false; }
+
+		static AudioSource Sounds(params string[] names)
+		{
+			var player = Engine.Make<SoundPlayer>("sounds");
+			foreach (string n in names) player.clips.Add(new AudioClip { name = n });
+			return player.Wake().GetComponent<AudioSource>();
+		}
+
+		static string Heard(AudioSource s) { return s.lastOneShot ? s.lastOneShot.name : null; }
+
+		// An inactive object at z with a box collider (a trigger unless told otherwise).
+		static T Zone<T>(string name, float z, bool trigger = true) where T : Component
+		{
+			var c = Engine.Make<T>(name);
+			c.transform.position = new Vector3(0, 0, z);
+			c.gameObject.AddComponent<BoxCollider>().isTrigger = trigger;
+			return c;
+		}
+
+		static GameObject Body(string tag, float z)
+		{
+			var g = new GameObject(tag) { tag = tag };
+			g.transform.position = new Vector3(0, 0, z);
+			g.AddComponent<BoxCollider>();
+			return g;
+		}
+
+		static void MoveTo(Component c, float z) { c.transform.position = new Vector3(c.transform.position.x, 0, z); Host.Frames(1); }
+
+		static T Off<T>(T b) where T : Behaviour { b.enabled = false; return b; }
+
+		class Run { public AudioSource sound; public NewBehaviourScript hero; public Text label; }
+
+		// The runner scene: settings, sounds, hero with its "fall" collider, rival, death flag and score label.
+		static Run Runner(string mode)
+		{
+			Engine.Fresh();
+			PlayerPrefs.SetString("GameMode", mode);
+			Engine.Make<GAME_CONTROLLER>().Wake();
+			var r = new Run { sound = Sounds("points", "menu_buy", "menu_buy_fail", "menu_level_locked", "click") };
+			r.hero = Engine.Make<NewBehaviourScript>("hero");
+			r.hero.gameObject.AddComponent<Animator>();
+			Body("fall", 0).transform.SetParent(r.hero.transform, false);
+			r.hero.Wake();
+			Engine.Make<EnemyControl>("enemy").gameObject.AddComponent<Animator>().gameObject.SetActive(true);
+			Engine.Make<CollideControl>().Wake();
+			r.label = Engine.Make<Text>("score");
+			r.label.tag = "ScorePlayer";
+			r.label.Wake();
+			return r;
+		}
+
+		// Group 1: runner scoring
+
+		[Fact]
+		public void TrickWhileAliveScoresAndPlaysTheScoreTweens()
+		{
+			var r = Runner("Story");
+			var scale = Off(r.label.gameObject.AddComponent<TweenScale>());
+			Off(r.label.gameObject.AddComponent<TweenColorCanvas>());
+			var bonus = Engine.Make<Text>("bonus");
+			bonus.tag = "ScorePlayerBonus";
+			var fade = Off(bonus.gameObject.AddComponent<TweenAlphaCanvas>());
+			Off(bonus).Wake();
+			Zone<Timefortrick>("trick", 10).Wake();
+			Zone<Collisions>("wall", 20).Wake();
+			Zone<Timefortrick>("trick2", 30).Wake();
+			Host.Frames(1);
+
+			MoveTo(r.hero, 10);
+			Assert.Equal(10, NewBehaviourScript.Scores);
+			Assert.Equal("10", r.label.text);
+			Assert.Equal("\n\n+10", bonus.text);
+			Assert.True(scale.enabled && fade.enabled && bonus.enabled);
+			Assert.Equal("points", Heard(r.sound));
+
+			MoveTo(r.hero, 20);
+			MoveTo(r.hero, 30);
+			Assert.True(CollideControl.death);
+			Assert.Equal(10, NewBehaviourScript.Scores);
+		}
+
+		[Fact]
+		public void ComboGrowsWithTricksRunsDownWithTimeAndDropsOnAFall()
+		{
+			var r = Runner("Runners");
+			var combo = Engine.Make<BonusController>("combo");
+			combo.bonusIndicator = combo.gameObject.AddComponent<Image>();
+			combo.bonusText = new GameObject("x").AddComponent<Text>();
+			combo.bonusStart = 1; combo.bonusStep = 0.5f; combo.lifeTimeIndicator = 1; combo.timeXfactor = 1;
+			combo.isUseTime = combo.isbonusForCoints = true;
+			combo.Wake();
+			Zone<Timefortrick>("trick", 10).Wake();
+			Zone<Timefortrick>("trick2", 20).Wake();
+			Zone<Collisions>("wall", 30).Wake();
+			Host.Frames(1);
+
+			MoveTo(r.hero, 10);
+			Assert.Equal(15, NewBehaviourScript.Scores);
+			Assert.Equal("x1.5", combo.bonusText.text);
+			Host.Seconds(0.5f);
+			Assert.InRange(combo.bonusIndicator.fillAmount, 0.1f, 0.9f);
+			Host.Seconds(1.5f);
+			Assert.Equal("x1", combo.bonusText.text);
+
+			MoveTo(r.hero, 20);
+			Assert.Equal(30, NewBehaviourScript.Scores);
+			MoveTo(r.hero, 30);
+			Assert.Equal("x1", combo.bonusText.text);
+			Assert.Equal(0, combo.bonusIndicator.fillAmount);
+		}
+
+		[Fact]
+		public void RoofTriggersSetAndClearTheRoofJumpAndTheTrainTrickSounds()
+		{
+			var r = Runner("Story");
+			PlayerPrefs.SetInt("tutorial", 1);
+			Zone<RoofIn>("in", 10).Wake();
+			Zone<RoofOut>("out", 20).Wake();
+			Zone<TimeForTrickTrain>("train", 30).Wake();
+			int raised = 0;
+			TimeForTrickTrain.ScoreUpEvent count = () => raised++;
+			TimeForTrickTrain.ScoreChange += count;
+			Host.Frames(1);
+
+			MoveTo(r.hero, 10);
+			Assert.True(NewBehaviourScript.roofJump && GAME_CONTROLLER.helpJump);
+			Assert.True(NewBehaviourScript.animator.GetBool("roof"));
+			Time.timeScale = 0.5f;
+			MoveTo(r.hero, 20);
+			Host.Frames(1);
+			Assert.False(NewBehaviourScript.roofJump);
+			Assert.Equal(1.2f, NewBehaviourScript.animator.GetFloat("roofSpeed"));
+			Assert.Equal(1f, Time.timeScale);
+
+			MoveTo(r.hero, 30);
+			TimeForTrickTrain.ScoreChange -= count;
+			Assert.Equal(1, raised);
+			Assert.Equal("points", Heard(r.sound));
+		}
+
+		[Fact]
+		public void TimerPulsesWhileTheHeroIsBehind()
+		{
+			Runner("Story");
+			var timer = Engine.Make<TimerColor>("timer");
+			timer.gameObject.AddComponent<UILabel>();
+			var pulse = timer.gameObject.AddComponent<TweenScale>();
+			pulse = Off(timer.gameObject.AddComponent<TweenScale>());
+			timer.gameObject.AddComponent<TweenColor>();
+			Off(timer.gameObject.AddComponent<TweenColor>());
+			timer.icon_hero = new GameObject("icon").AddComponent<UITexture>();
+			timer.icon_good = new Texture(); timer.icon_bad = new Texture();
+			timer.Wake();
+			GameObject.Find("enemy").transform.position = new Vector3(0, 0, 150);
+			EnemyControl.Scores = 20;
+			NewBehaviourScript.Scores = 10;
+			Host.Frames(2);
+			Assert.True(pulse.enabled);
+			Assert.Same(timer.icon_bad, timer.icon_hero.mainTexture);
+			Assert.Equal(0.4f, pulse.duration, 3);
+
+			NewBehaviourScript.Scores = 30;
+			Host.Frames(1);
+			Assert.False(pulse.enabled);
+			Assert.Same(timer.icon_good, timer.icon_hero.mainTexture);
+		}
+
+		[Fact]
+		public void TapHintShowsUntilTapIsSet()
+		{
+			Runner("Story");
+			var tap = Engine.Make<Tap>();
+			tap.tap = new GameObject("hint");
+			tap.tap.SetActive(false);
+			tap.Wake();
+			Assert.True(tap.tap.activeSelf);
+			PlayerPrefs.SetInt("Tap", 1);
+			Host.Frames(1);
+			Assert.False(tap.tap.activeSelf);
+		}
+
+		// Group 2: runner shop and selection
+
+		static T Item<T>(string number, string price, out GameObject gal) where T : Component
+		{
+			var item = Engine.Make<T>(number);
+			Engine.Make<UILabel>("price", item.transform).text = price;
+			item.transform.GetChild(0).gameObject.SetActive(true);
+			item.gameObject.AddComponent<BoxCollider>();
+			Off(item.gameObject.AddComponent<TweenScale>());
+			gal = new GameObject("gal");
+			return item;
+		}
+
+		static Run Shop()
+		{
+			var r = Runner("Story");
+			Engine.Make<LevelSelect>("LevelSelect").Wake();
+			return r;
+		}
+
+		[Fact]
+		public void ShoesAreBoughtWithPayScoresThenWornAndTakenOff()
+		{
+			var r = Shop();
+			var shoes = Item<BuyShoes>("2", "50", out GameObject gal);
+			shoes.gal = gal;
+			shoes.Wake();
+			Host.Frames(1);
+			PlayerPrefs.SetInt("PayScores", 30);
+			shoes.Buy();
+			Assert.Equal("menu_buy_fail", Heard(r.sound));
+			Assert.Equal(0, PlayerPrefs.GetInt("boot2enabled"));
+
+			PlayerPrefs.SetInt("PayScores", 80);
+			shoes.Buy();
+			Host.Frames(1);
+			Assert.Equal(30, PlayerPrefs.GetInt("PayScores"));
+			Assert.Equal(2f, PlayerPrefs.GetFloat("Shoes_Class"));
+			Assert.True(gal.activeSelf && shoes.GetComponent<TweenScale>().enabled);
+			Assert.False(shoes.GetComponentInChildren<UILabel>().enabled);
+
+			shoes.Buy();
+			Host.Frames(1);
+			Assert.Equal(0f, PlayerPrefs.GetFloat("Shoes_Class"));
+			Assert.False(gal.activeSelf);
+		}
+
+		[Fact]
+		public void CostumeAndTrickAreBoughtThenToggled()
+		{
+			var r = Shop();
+			PlayerPrefs.SetInt("PayScores", 40);
+			var costume = Item<BuyCostume>("3", "40", out GameObject cosGal);
+			costume.gal = cosGal;
+			costume.Wake();
+			var trick = Item<BuyTricks>("2", "0", out GameObject trickGal);
+			trick.gal = trickGal;
+			trick.Wake();
+			Host.Frames(1);
+
+			costume.Buy();
+			trick.Buy();
+			Host.Frames(1);
+			Assert.Equal(0, PlayerPrefs.GetInt("PayScores"));
+			Assert.Equal(3, PlayerPrefs.GetInt("Costume"));
+			Assert.Equal(1f, PlayerPrefs.GetFloat("Select"));
+			Assert.True(cosGal.activeSelf && trickGal.activeSelf);
+
+			costume.Buy();
+			trick.Buy();
+			Host.Frames(1);
+			Assert.Equal(0, PlayerPrefs.GetInt("Costume"));
+			Assert.Equal(0f, PlayerPrefs.GetFloat("Select"));
+			Assert.False(cosGal.activeSelf || trickGal.activeSelf);
+		}
+
+		[Fact]
+		public void AdRemovalGoesToTheBillingAndStaysUnpaid()
+		{
+			Engine.Fresh();
+			Engine.Make<CustomeInterstitial>().Wake();
+			Engine.Make<UnityIAPShop>().Wake();
+			var button = Item<BuyINAPP>("1", "$0.99", out GameObject gal);
+			button.coin = new GameObject("coin");
+			button.gal = gal;
+			button.Wake();
+			Host.Frames(1);
+			int failed = 0;
+			UnityIAPShop.FailEvent count = () => failed++;
+			UnityIAPShop.FailInapp += count;
+			button.BuyINAPPItemsAds("no_ads");
+			Application.internetReachability = NetworkReachability.NotReachable;
+			button.BuyINAPPItemsAds("no_ads");
+			UnityIAPShop.FailInapp -= count;
+			Host.Frames(1);
+			Assert.Equal(1, failed);
+			Assert.Equal(0, PlayerPrefs.GetInt("NoAds"));
+			Assert.True(button.coin.activeSelf && button.GetComponent<BoxCollider>().enabled);
+			Assert.False(gal.activeSelf);
+		}
+
+		[Fact]
+		public void PurchaseBadgeShowsOnce()
+		{
+			Engine.Fresh();
+			PlayerPrefs.SetInt("INAPP", 1);
+			PlayerPrefs.SetInt("Combo1", 1);
+			UITexture Badge()
+			{
+				var b = Engine.Make<boughtItems>();
+				b.inapp = "Combo2";
+				Off(b.gameObject.AddComponent<UITexture>());
+				Off(b.gameObject.AddComponent<TweenAlpha>());
+				Off(b.gameObject.AddComponent<TweenScale>());
+				b.Wake();
+				Host.Frames(1);
+				return b.GetComponent<UITexture>();
+			}
+			var first = Badge();
+			Assert.True(first.enabled && first.GetComponent<TweenAlpha>().enabled);
+			Assert.False(Badge().enabled);
+		}
+
+		static ChooseHeroLine Hero(Transform line, string number, int stars)
+		{
+			var h = Engine.Make<ChooseHeroLine>(number, line);
+			h.gameObject.AddComponent<UITexture>();
+			h.gameObject.AddComponent<TweenScale>();
+			h.stars = stars;
+			h.starsLabel = new GameObject("stars").AddComponent<UILabel>();
+			h.crutchLabel = new GameObject("crutch").AddComponent<UILabel>();
+			h.locker = new GameObject("lock", typeof(UISprite));
+			h.child = new GameObject("icon").AddComponent<UISprite>();
+			h.avatarPos = new GameObject("avatar", typeof(UITexture), typeof(TweenAlpha)).AddComponent<TweenPosition>();
+			h.on = new Texture(); h.off = new Texture(); h.avatarOpen = new Texture(); h.avatarLock = new Texture();
+			return h.Wake();
+		}
+
+		[Fact]
+		public void HeroesAreChosenAndThePlayButtonFollowsTheLock()
+		{
+			Shop();
+			LevelSelect.stars = 3;
+			LevelSelect.crutch = 0;
+			LevelSelect.heroRunners = 0;
+			var line = new GameObject("heroes").transform;
+			var open = Hero(line, "1", 0);
+			var locked = Hero(line, "2", 5);
+			var play = Engine.Make<playModeButton>("play");
+			var sprite = play.gameObject.AddComponent<UISprite>();
+			play.gameObject.AddComponent<BoxCollider>();
+			play.heroesLine = line.gameObject;
+			play.Wake();
+			Host.Frames(1);
+			Assert.True(locked.locked && locked.locker.activeSelf);
+			Assert.False(open.locked || sprite.enabled);
+			Assert.Same(locked.avatarLock, locked.avatarPos.GetComponent<UITexture>().mainTexture);
+
+			open.ButtonClick();
+			play.UpdatePlayButton();
+			Assert.Equal(1, LevelSelect.heroRunners);
+			Assert.Same(open.on, open.GetComponent<UITexture>().mainTexture);
+			Assert.True(sprite.enabled);
+
+			locked.ButtonClick();
+			play.UpdatePlayButton();
+			Assert.Equal(2, LevelSelect.heroRunners);
+			Assert.True(LevelSelect.locked);
+			Assert.Same(open.off, open.GetComponent<UITexture>().mainTexture);
+			Assert.False(open.chosen || sprite.enabled);
+		}
+
+		static LevelEnabled LevelButton(Transform menu, int current)
+		{
+			var b = Engine.Make<LevelEnabled>("level" + current, menu);
+			b.current = current;
+			b.next = current + 1;
+			b.NumberLabel = new GameObject("n").AddComponent<Text>();
+			b.distLabel = new GameObject("m").AddComponent<Text>();
+			b.locker = new GameObject("lock");
+			b.kingLogo = new GameObject("king");
+			b.Flag = new GameObject("flag");
+			b.Difficult = 1;
+			b.blackSkull = new Sprite();
+			b.Skulls = new GameObject("skulls").transform;
+			new GameObject("skull", typeof(Image)).transform.SetParent(b.Skulls);
+			var type = b.gameObject.AddComponent<GameTypeActivator>();
+			type.GameType = 1;
+			type.map = "game_Train";
+			return b.Wake();
+		}
+
+		[Fact]
+		public void LevelButtonSelectsItsLevelAndStartsIt()
+		{
+			var r = Runner("Story");
+			Host.RegisterScene("game_Train", 3, () => { });
+			PlayerPrefs.SetInt("level2enabled", 1);
+			var menu = Engine.Make<LevelSelect>("LevelSelect");
+			menu.tag = "Main";
+			var open = LevelButton(menu.transform, 2);
+			var shut = LevelButton(menu.transform, 3);
+			menu.Wake();
+			Host.Frames(1);
+			Assert.Equal("350M", open.distLabel.text);
+			Assert.True(shut.locker.activeSelf);
+			Assert.False(open.locker.activeSelf || open.Flag.activeSelf);
+			Assert.Same(open.blackSkull, open.Skulls.GetChild(0).GetComponent<Image>().sprite);
+
+			shut.SelectLevel();
+			Assert.Equal("menu_level_locked", Heard(r.sound));
+			open.SelectLevel();
+			Host.Frames(1);
+			Assert.Equal(2, PlayerPrefs.GetInt("Level"));
+			Assert.Equal(1, PlayerPrefs.GetInt("GameType"));
+			Assert.Equal("game_Train", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		}
+
+		[Fact]
+		public void ProgressSliderFillsToTheLevelsShare()
+		{
+			Engine.Fresh();
+			var sound = Sounds("points");
+			PlayerPrefs.SetInt("Level", 1);
+			Engine.Make<GAME_CONTROLLER>().Wake();
+			var menu = Engine.Make<LevelSelect>("LevelSelect");
+			for (int i = 0; i < 4; i++) Engine.Make<LevelEnabled>("level", menu.transform);
+			menu.Wake();
+			var bar = Engine.Make<SliderMove>("progress");
+			var slider = bar.gameObject.AddComponent<UISlider>();
+			bar.Wake();
+			Host.Seconds(0.5f);
+			Assert.InRange(slider.value, 0.1f, 0.2f);
+			Assert.Null(Heard(sound));
+			Host.Seconds(1f);
+			Assert.InRange(slider.value, 0.25f, 0.2551f);
+			Assert.Equal("points", Heard(sound));
+		}
+
+		[Fact]
+		public void ShoesLoadTheBootsClassAndSpeed()
+		{
+			Engine.Fresh();
+			PlayerPrefs.SetInt("Level", 2);
+			PlayerPrefs.SetFloat("Shoes_Class", 3);
+			PlayerPrefs.SetFloat("Shoes_Speed", 1.5f);
+			Engine.Make<GAME_CONTROLLER>().Wake();
+			Engine.Make<Shoes>().Wake();
+			Host.Frames(1);
+			Assert.Equal(3f, Shoes.Shoes_Class);
+			Assert.Equal(1.5f, Shoes.Shoes_Speed);
+		}
+
+		// Group 3: ragdoll scoring
+
+		static BonesDamage Ragdoll(out AudioSource sound)
+		{
+			Engine.Fresh();
+			Host.RegisterScene("game_ragdoll", 2, () => { });
+			Host.LoadScene("game_ragdoll");
+			sound = Sounds("menu_buy", "wood_hit1", "wood_hit2", "wood_hit3", "wood_hit4", "wood_hit5", "wood_hit6");
+			Engine.Make<GenerateRagdoll>().Wake();
+			var pops = Engine.Make<BonesDamage>("pops");
+			pops.camera = new GameObject("camera").AddComponent<Camera>();
+			pops.playerTransform = new GameObject("hips").transform;
+			pops.scoreTransform = new Transform[2];
+			pops.scoreText = new Text[2];
+			pops.scoreAlpha = new TweenAlphaCanvas[2];
+			pops.scoreScale = new TweenScale[2];
+			pops.scorePosition = new TweenPosition[2];
+			for (int i = 0; i < 2; i++)
+				pops.scoreTransform[i] = new GameObject("pop", typeof(Text), typeof(TweenAlphaCanvas), typeof(TweenScale), typeof(TweenPosition)).transform;
+			pops.totalScoreText = new GameObject("total").AddComponent<Text>();
+			return pops.Wake();
+		}
+
+		[Fact]
+		public void PropsHitByTheBodyFallAndScoreWithPopups()
+		{
+			var pops = Ragdoll(out AudioSource sound);
+			var sill = Zone<RagdollFallActivator>("sill", 10, false);
+			sill.thing = RagdollFallActivator.Thing.podokonnik;
+			var part = new GameObject("part").AddComponent<Rigidbody>();
+			part.isKinematic = true;
+			part.useGravity = false;
+			sill.objects = new[] { part.gameObject };
+			sill.Wake();
+			Zone<BakBonus>("bin", 20).Wake();
+			var body = Body("fall", 0).AddComponent<Rigidbody>();
+			body.useGravity = false;
+			Host.Frames(1);
+
+			MoveTo(body, 10);
+			Assert.False(part.isKinematic);
+			Assert.True(part.useGravity);
+			Assert.StartsWith("wood_hit", Heard(sound));
+			Assert.Equal("+10", pops.scoreText[0].text);
+			Assert.True(pops.scoreAlpha[0].enabled);
+			MoveTo(body, 0);
+			MoveTo(body, 10);
+			Assert.Equal(10, GenerateRagdoll.currentScore);
+
+			MoveTo(body, 20);
+			Assert.Equal("menu_buy", Heard(sound));
+			Assert.Equal("+50", pops.scoreText[1].text);
+			Assert.Equal("60", pops.totalScoreText.text);
+		}
+
+		[Fact]
+		public void PropsForcePushesWhatEntersItInRagdollMode()
+		{
+			Runner("Ragdoll");
+			var fan = Zone<PropsForce>("fan", 10, false);
+			fan.force = 10;
+			fan.Wake();
+			var body = Body("fall", 0).AddComponent<Rigidbody>();
+			body.useGravity = false;
+			Host.Frames(1);
+			MoveTo(body, 10);
+			Host.Frames(1);
+			Assert.True(fan.GetComponent<BoxCollider>().isTrigger);
+			Assert.True(body.velocity.z >= 10);
+		}
+
+		// Group 4: records
+
+		[Fact]
+		public void EndPanelShowsScoreAndRecordBadgeAndTakesTheName()
+		{
+			Runner("Story");
+			NewBehaviourScript.Scores = 60;
+			var panel = Engine.Make<ScoreResultActivator>("result");
+			panel.gameObject.AddComponent<TweenAlpha>();
+			panel.gameObject.AddComponent<TweenScale>();
+			panel.gameObject.AddComponent<TweenRotation>();
+			panel.starsResult = new GameObject("score").AddComponent<UILabel>();
+			panel.restart = new GameObject("restart");
+			panel.newRec = new GameObject("new");
+			panel.recordPanel = new GameObject("record");
+			panel.recordStarsResult = new GameObject("recscore").AddComponent<UILabel>();
+			panel.playerName = new GameObject("name").AddComponent<UILabel>();
+			panel.okButton = new GameObject("ok");
+			panel.Wake();
+			Assert.Equal("60", panel.starsResult.text);
+			Assert.True(panel.newRec.activeSelf && panel.recordPanel.activeSelf);
+
+			panel.EnterName();
+			Assert.False(panel.okButton.activeSelf);
+			panel.playerName.text = "Ann";
+			panel.EnterName();
+			panel.Ok();
+			Assert.True(panel.okButton.activeSelf);
+			Assert.False(panel.recordPanel.activeSelf);
+			Assert.Equal("Ann", PlayerPrefs.GetString("YourName"));
+		}
+
+		[Fact]
+		public void RecordsTableSortsRowsByScoreAndNumbersThem()
+		{
+			Engine.Fresh();
+			PlayerPrefs.SetInt("Record", 77);
+			var panel = new GameObject("panel");
+			var table = Engine.Make<back>("table", panel.transform);
+			table.recLabel = new GameObject("rec").AddComponent<UILabel>();
+			table.nameLabel = new GameObject("name").AddComponent<UILabel>();
+			foreach (string score in new[] { "30", "90", "60" })
+			{
+				var row = new GameObject("row").transform;
+				row.SetParent(table.transform);
+				row.position = new Vector3(0, -table.transform.childCount, 0);
+				for (int i = 0; i < 4; i++) new GameObject("c", typeof(UILabel)).transform.SetParent(row);
+				var label = new GameObject("score").AddComponent<LocalizedUILabel>();
+				label.text = score;
+				label.transform.SetParent(row);
+			}
+			table.Wake();
+			Assert.False(panel.activeSelf);
+			table.OpenRecord();
+			Host.Frames(1);
+			Transform low = table.transform.GetChild(0), high = table.transform.GetChild(1), mid = table.transform.GetChild(2);
+			Assert.Equal("77", table.recLabel.text);
+			Assert.Equal(-1f, high.position.y);
+			Assert.Equal(-2f, mid.position.y);
+			Assert.Equal("1", high.GetChild(0).GetComponent<UILabel>().text);
+			Assert.Equal("2", mid.GetChild(0).GetComponent<UILabel>().text);
+			Assert.False(low.gameObject.activeSelf);
+			table.BackRecord();
+			Assert.False(panel.activeSelf);
+		}
+
+		[Fact]
+		public void MenuLabelsShowTheSavedRecords()
+		{
+			Engine.Fresh();
+			PlayerPrefs.SetInt("Heroes2Record", 42);
+			PlayerPrefs.SetInt("Distance", 120);
+			var record = Engine.Make<recordmenu>();
+			record.heroIndex = 2;
+			record.recordLength = 5;
+			record.gameObject.AddComponent<Text>();
+			record.Wake();
+			var best = Engine.Make<ScoreView>();
+			best.gameObject.AddComponent<UILabel>();
+			best.Wake();
+			Host.Frames(1);
+			Assert.Equal("00042 m", record.GetComponent<Text>().text);
+			Assert.Equal("Best Distance: \n120 m", best.GetComponent<UILabel>().text);
+		}
+
+		// Group 5: lane hints and swipes
+
+		static SettingsPanel HintSwitch()
+		{
+			var s = Engine.Make<SettingsPanel>("settings");
+			s.SliderHint = new GameObject("slider").AddComponent<Slider>();
+			s.HintOff = new GameObject("off").AddComponent<Text>();
+			s.HintOn = new GameObject("on").AddComponent<Text>();
+			return s;
+		}
+
+		[Fact]
+		public void LaneArrowsColourForTheLaneWarnAndHideWithTheHint()
+		{
+			Runner("Story");
+			PlayerPrefs.SetFloat("Select", 0.5f);
+			PlayerPrefs.SetInt("Line", 1);
+			var block = new GameObject("block").AddComponent<DestroyBlock>();
+			block.jumpAble = new float[] { 0, 0, 1 };
+			var lanes = new GameObject("arrows").transform;
+			lanes.SetParent(block.transform);
+			Material Arrow(string lane)
+			{
+				var a = Engine.Make<ArrowColor>(lane, lanes);
+				a.gameObject.AddComponent<MeshRenderer>();
+				Off(a.gameObject.AddComponent<TweenColor>());
+				Off(a.gameObject.AddComponent<TweenScale>());
+				return a.Wake().GetComponent<MeshRenderer>().material;
+			}
+			Material mine = Arrow("2"), blocked = Arrow("3");
+			Host.Seconds(2);
+			Assert.Equal(new Color(0, 1, 0, 0.5f), mine.color);
+			Assert.Equal(new Color(1, 0, 0, 0.5f), blocked.color);
+
+			HintSwitch().HintSwitcher();
+			Host.Seconds(1.5f);
+			Assert.Equal(0f, mine.color.a);
+			Assert.Equal(0f, blocked.color.a);
+		}
+
+		[Fact]
+		public void HintArrowFollowsTheHintSettingAndTheTrick()
+		{
+			Engine.Fresh();
+			PlayerPrefs.SetFloat("Select", 0.5f);
+			var hint = Engine.Make<ArrowNew>();
+			hint.arrow = new GameObject("arrow");
+			hint.arrow2 = new GameObject("arrow2");
+			hint.Wake();
+			Host.Frames(1);
+			Assert.False(hint.arrow2.activeSelf);
+			var settings = HintSwitch();
+			settings.HintSwitcher();
+			Assert.True(hint.arrow2.activeSelf);
+			settings.HintSwitcher();
+			Assert.False(hint.arrow2.activeSelf);
+		}
+
+		[Fact]
+		public void ControlOpensOnlyTheLaneItStandsIn()
+		{
+			Engine.Fresh();
+			var block = new GameObject("block").AddComponent<DestroyBlock>();
+			var ctrl = Engine.Make<ChangeMovements>();
+			ctrl.dest = block;
+			ctrl.transform.position = new Vector3(3, 0, 0);
+			ctrl.Wake();
+			Host.Frames(2);
+			Assert.Equal(new float[] { -2, -2, 2 }, block.jumpAble);
+			ctrl.transform.position = Vector3.zero;
+			Host.Frames(1);
+			Assert.Equal(new float[] { -2, 2, -2 }, block.jumpAble);
+		}
+
+		[Fact]
+		public void SwipeTriggerSetsTheHerosFlag()
+		{
+			Engine.Fresh();
+			var hero = Engine.Make<NewBehaviourScript>("hero");
+			hero.tag = "PlayerAnimator";
+			hero.gameObject.AddComponent<BoxCollider>();
+			hero.Wake();
+			var swipe = Zone<action>("left", 10);
+			swipe.Left = true;
+			swipe.Wake();
+			Host.Frames(1);
+			MoveTo(hero, 10);
+			Assert.True(hero.mobL);
+			Assert.False(hero.mobU || hero.mobD || hero.mobR);
+		}
+
+		// Group 6: soccer
+
+		[Fact]
+		public void PlayersActionNearTheBallKicksIt()
+		{
+			Engine.Fresh();
+			var player = Engine.Make<Animator>("player");
+			player.tag = "Player";
+			player.gameObject.AddComponent<BoxCollider>();
+			player.transform.position = new Vector3(0, 0, -10);
+			player.Wake();
+			var zone = Zone<AVD>("kick zone", 0);
+			zone.ForWho = "Player";
+			zone.Wake();
+			var ball = Zone<SoccerGame>("ball", 0);
+			var rb = ball.gameObject.AddComponent<Rigidbody>();
+			rb.useGravity = false;
+			ball.Wake();
+			Host.Frames(1);
+			MoveTo(player, 0);
+			Assert.True(player.GetBool("Action") && player.GetBool("ReadyToSoccer"));
+			Host.Frames(1);
+			Assert.True(rb.velocity.y > 0 && rb.velocity.z > 0);
+			MoveTo(player, -10);
+			Assert.False(player.GetBool("ReadyToSoccer"));
+		}
+	}
+}

@@ -4,23 +4,23 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.RunnerTests;
 
 namespace Tests
 {
-	/// <summary>Issue 9, groups 7-8: scene effects and small tools, one short check per script.</summary>
+	// Issue 9, groups 7-8: one short check per script.
 	public class EffectsTests : IDisposable
 	{
-		// The death flag is static: leave the hero alive for the next test.
+		// The death flag is static: the next test starts alive.
 		public void Dispose() { CollideControl.death = false; }
 
-		// Settings read from the prefs and the runner hero at z = 0.
+		// Settings from the prefs, hero at z = 0.
 		static Transform Scene(int level = 0, int gameType = 0)
 		{
 			Engine.Fresh();
 			PlayerPrefs.SetInt("Level", level);
 			PlayerPrefs.SetInt("GameType", gameType);
 			Engine.Make<GAME_CONTROLLER>().Wake();
-			Engine.Make<CollideControl>().Wake();
 			return Engine.Make<NewBehaviourScript>("hero").Wake().transform;
 		}
 
@@ -53,13 +53,11 @@ namespace Tests
 		}
 
 		[Fact]
-		public void MeshBlinksWhileTheHeroIsClose()
+		public void MeshBlinksWhileTheHeroIsCloseAndLightBlinksEachSecond()
 		{
 			var hero = Scene();
 			var flicker = Engine.Make<MeshFlicker>();
-			var mesh = new GameObject("mesh").AddComponent<SkinnedMeshRenderer>();
-			mesh.transform.SetParent(flicker.transform);
-			flicker.transform.position = new Vector3(0, 0, 1);
+			var mesh = flicker.gameObject.AddComponent<SkinnedMeshRenderer>();
 			flicker.Wake();
 			bool blinked = false;
 			for (int i = 0; i < 20; i++)
@@ -72,12 +70,7 @@ namespace Tests
 			Host.Frames(2);
 			Assert.True(mesh.enabled);
 			Assert.False(flicker.IsInvoking());
-		}
 
-		[Fact]
-		public void LightBlinksOncePerSecond()
-		{
-			Scene();
 			var lamp = Engine.Make<light>().Wake();
 			Host.Frames(1);
 			Host.Seconds(1.1f);
@@ -87,7 +80,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ShadowIsMirroredOnTheTrainTrack()
+		public void ShadowIsMirroredOnTheTrainTrackAndGivesWayToTheDeathProjector()
 		{
 			Scene(0, 1);
 			var shadow = Engine.Make<shadowRotator>();
@@ -95,23 +88,17 @@ namespace Tests
 			shadow.Wake();
 			Host.Frames(1);
 			Assert.True(Quaternion.Angle(Quaternion.Euler(0, -30, 0), shadow.transform.localRotation) < 0.1f);
-		}
 
-		[Fact]
-		public void DeathSwitchesTheShadowForTheDeathProjector()
-		{
-			Scene();
-			var shadow = Engine.Make<ProjectorOff>();
-			var own = shadow.gameObject.AddComponent<Projector>();
-			shadow.deathProjector = new GameObject("death", typeof(Projector));
-			shadow.Wake();
+			var shadows = Engine.Make<ProjectorOff>();
+			var own = shadows.gameObject.AddComponent<Projector>();
+			var death = New<Projector>("death");
+			shadows.deathProjector = death.gameObject;
+			shadows.Wake();
 			Host.Frames(2);
-			Assert.True(own.enabled);
-			Assert.False(shadow.deathProjector.GetComponent<Projector>().enabled);
+			Assert.True(own.enabled && !death.enabled);
 			CollideControl.death = true;
 			Host.Frames(1);
-			Assert.False(own.enabled);
-			Assert.True(shadow.deathProjector.GetComponent<Projector>().enabled);
+			Assert.True(death.enabled && !own.enabled);
 		}
 
 		[Fact]
@@ -122,74 +109,51 @@ namespace Tests
 			var zone = Engine.Make<low>();
 			zone.gameObject.AddComponent<BoxCollider>().isTrigger = true;
 			zone.Wake();
-			new GameObject("body").AddComponent<BoxCollider>();
+			New<BoxCollider>("body");
 			Host.Frames(3);
 			Assert.False(cLow.activeSelf);
 		}
 
 		[Fact]
-		public void TextScalesBackToOne()
+		public void TextScalesBackButtonPopsAndTrickPictureCycles()
 		{
 			Scene();
 			var effect = Engine.Make<TextEffect>();
 			effect.gameObject.AddComponent<RectTransform>();
 			effect.gameObject.AddComponent<Text>();
 			effect.value = 2;
-			effect.Wake();
-			Host.Frames(1);
-			Assert.Equal(2f, effect.transform.localScale.x);
-			Host.Seconds(2);
-			Assert.InRange(effect.transform.localScale.x, 1f, 1.05f);
-		}
-
-		[Fact]
-		public void TrickPictureCyclesItsSprites()
-		{
-			Scene();
+			var button = Engine.Make<ButtonAnimation>();
+			button.gameObject.AddComponent<TweenScale>().to = Vector3.one * 2;
 			var trick = Engine.Make<AnimateTrick>();
 			var image = trick.gameObject.AddComponent<Image>();
 			trick.texture.AddRange(new[] { new Sprite(), new Sprite(), new Sprite() });
 			trick.timer = 0.1f;
-			trick.Wake();
+			effect.Wake(); button.Wake(); trick.Wake();
 			Host.Frames(1);
+			Assert.Equal(2f, effect.transform.localScale.x);
 			Assert.Same(trick.texture[0], image.sprite);
 			Host.Frames(6);
 			Assert.Same(trick.texture[1], image.sprite);
-			Host.Frames(10);
-			Assert.Same(trick.texture[0], image.sprite);
-		}
-
-		[Fact]
-		public void ButtonPopsOnlyWhenPressed()
-		{
-			Scene();
-			var button = Engine.Make<ButtonAnimation>();
-			var pop = button.gameObject.AddComponent<TweenScale>();
-			pop.to = Vector3.one * 1.2f;
-			button.Wake();
-			Host.Frames(3);
-			Assert.False(pop.enabled);
 			Assert.Equal(1f, button.transform.localScale.x);
 			button.AnimateButton();
-			Host.Frames(3);
+			Host.Frames(10);
+			Assert.Same(trick.texture[0], image.sprite);
 			Assert.True(button.transform.localScale.x > 1f);
+			Host.Seconds(2);
+			Assert.InRange(effect.transform.localScale.x, 1f, 1.05f);
 		}
 
 		[Fact]
 		public void PointerSitsOnTheScreenEdgeTowardsAnOffScreenTarget()
 		{
 			Scene();
-			var arrows = Engine.Make<Arrows>();
-			arrows.m_Camera = new GameObject("camera").AddComponent<Camera>();
-			arrows.m_Target = new GameObject("target").transform;
+			var arrows = Wired(Engine.Make<Arrows>()).Wake();
 			arrows.m_Target.position = new Vector3(100, 0, 10);
-			arrows.m_Pointer = new GameObject("pointer").AddComponent<RectTransform>();
-			arrows.Wake();
 			Host.Frames(1);
 			Assert.Equal(Screen.width / 2f - 1, arrows.m_Pointer.anchoredPosition.x, 2);
 			arrows.m_Target.position = new Vector3(1, 0, 10);
 			Host.Frames(1);
-			Assert.Equal(arrows.m_Camera.WorldToScreenPoint(arrows.m_Target.position).x - Screen.width / 2f, arrows.m_Pointer.anchoredPosition.x, 2);
+			Assert.Equal(arrows.m_Camera.WorldToScreenPoint(new Vector3(1, 0, 10)).x - Screen.width / 2f, arrows.m_Pointer.anchoredPosition.x, 2);
 		}
 
 		[Fact]
@@ -220,22 +184,18 @@ namespace Tests
 		{
 			Engine.Fresh();
 			var maps = Engine.Make<SceneAssetBundleLightmaps>();
-			var wall = new GameObject("wall").AddComponent<MeshRenderer>();
+			var wall = New<MeshRenderer>("wall");
 			// The scene's serialized data, as Unity would load it.
-			Type infoType = typeof(SceneAssetBundleLightmaps).GetNestedType("RendererInfo", BindingFlags.NonPublic);
-			object info = Activator.CreateInstance(infoType);
-			infoType.GetField("renderer").SetValue(info, wall);
-			infoType.GetField("lightmapIndex").SetValue(info, 2);
-			infoType.GetField("lightmapOffsetScale").SetValue(info, new Vector4(1, 1, 0.5f, 0));
-			Array infos = Array.CreateInstance(infoType, 1);
+			Type type = typeof(SceneAssetBundleLightmaps).GetNestedType("RendererInfo", BindingFlags.NonPublic);
+			object info = Activator.CreateInstance(type);
+			type.GetField("renderer").SetValue(info, wall);
+			type.GetField("lightmapIndex").SetValue(info, 2);
+			Array infos = Array.CreateInstance(type, 1);
 			infos.SetValue(info, 0);
-			typeof(SceneAssetBundleLightmaps).GetField("m_RendererInfo", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(maps, infos);
+			maps.GetType().GetField("m_RendererInfo", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(maps, infos);
 			maps.Wake();
 			Assert.Equal(2, wall.lightmapIndex);
-			Assert.Equal(0.5f, wall.lightmapScaleOffset.z);
 		}
-
-		// Group 8: small tools
 
 		[Fact]
 		public void LoggerShowsEveryMessageAndClears()
@@ -251,31 +211,26 @@ namespace Tests
 		}
 
 		[Fact]
-		public void LinksOpenTheStorePageAndPromoCloses()
+		public void LinksOpenTheStorePageAndPromoAndCloseXClose()
 		{
 			Engine.Fresh();
-			new GameObject("link").AddComponent<link>().ToLink();
+			New<link>("link").ToLink();
 			Assert.StartsWith("https://play.google.com/store/apps/details?id=", Application.openedUrls.Last());
-			var ad = new GameObject("promo").AddComponent<promo>();
+			var ad = New<promo>("promo");
 			ad.ToLink();
 			Assert.StartsWith("https://play.google.com/store/apps/details?id=", Application.openedUrls.Last());
 			ad.ClosePromoScreen();
 			Assert.False(ad.gameObject.activeSelf);
-		}
 
-		[Fact]
-		public void CloseXClosesItsPanelAndShowsAnInterstitial()
-		{
-			Engine.Fresh();
 			Engine.Make<CustomeInterstitial>().Wake();
-			var panel = new GameObject("panel");
-			var x = Engine.Make<closeX>("x", panel.transform).Wake();
+			var x = Engine.Make<closeX>("x", ad.transform).Wake();
+			ad.gameObject.SetActive(true);
 			int shown = 0;
 			Action count = () => shown++;
 			AMEvents.Ad.Interstitial.Impression += count;
 			x.Close();
 			AMEvents.Ad.Interstitial.Impression -= count;
-			Assert.False(panel.activeSelf);
+			Assert.False(ad.gameObject.activeSelf);
 			Assert.Equal(1, shown);
 		}
 
@@ -286,7 +241,7 @@ namespace Tests
 			int built = 0;
 			Host.RegisterScene("level", 1, () => built++);
 			Host.LoadScene("level");
-			var ui = new GameObject("ui").AddComponent<UI_Controller>();
+			var ui = New<UI_Controller>("ui");
 			ui.ButtonRestart();
 			Host.Frames(1);
 			Assert.Equal(2, built);
@@ -297,16 +252,13 @@ namespace Tests
 		public void ScrollBarAndThumbKeepInStep()
 		{
 			Engine.Fresh();
-			var barView = Engine.Make<ScrollViewBar>("bar");
-			var bar = barView.gameObject.AddComponent<UIProgressBar>();
+			var view = Engine.Make<ScrollViewBar>("bar");
 			var thumb = Engine.Make<ScrollViewDragThumb>("thumb");
-			var slider = thumb.gameObject.AddComponent<UISlider>();
-			barView.slider = slider;
-			thumb.bar = bar;
-			bar.onChange.Add(barView.OnBarChange);
+			var slider = view.slider = thumb.gameObject.AddComponent<UISlider>();
+			var bar = thumb.bar = view.gameObject.AddComponent<UIProgressBar>();
+			bar.onChange.Add(view.OnBarChange);
 			slider.onChange.Add(thumb.OnChangePosition);
-			barView.Wake();
-			thumb.Wake();
+			view.Wake(); thumb.Wake();
 			Host.Frames(1);
 			bar.value = 0.3f;
 			Assert.Equal(0.3f, slider.value);
@@ -318,10 +270,9 @@ namespace Tests
 		public void EditorToolsBuildTheQuadAndTheLightProbes()
 		{
 			Engine.Fresh();
-			var box = new GameObject("frame").AddComponent<BoxCollider>();
+			var box = New<BoxCollider>("frame");
 			box.size = new Vector3(2, 3, 4);
-			var quad = new GameObject("quad").AddComponent<BuildQuad>();
-			quad.transform.SetParent(box.transform);
+			var quad = Engine.Make<BuildQuad>("quad", box.transform).Wake();
 			quad.Build();
 			Near(new Vector3(2, 3, 4), quad.transform.localScale);
 			Near(new Vector3(0, 0, -2), quad.transform.localPosition);

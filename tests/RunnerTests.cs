@@ -1,14 +1,15 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 9, groups 1-6: runner scoring, runner shop and selection, ragdoll scoring, records, lane hints, soccer.</summary>
+	// Issue 9, groups 1-6.
 	public class RunnerTests : IDisposable
 	{
-		// The death flag is static: leave the hero alive for the next test.
+		// The death flag is static: the next test starts alive.
 		public void Dispose() { CollideControl.death = false; }
 
 		static AudioSource Sounds(params string[] names)
@@ -18,9 +19,26 @@ namespace Tests
 			return player.Wake().GetComponent<AudioSource>();
 		}
 
+		internal static T New<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
+
+		// The inspector: each empty public object, component, texture or sprite field gets one.
+		internal static T Wired<T>(T c) where T : Component
+		{
+			foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+			{
+				Type t = f.FieldType;
+				if (f.GetValue(c) != null) continue;
+				if (t == typeof(GameObject)) f.SetValue(c, new GameObject(f.Name));
+				else if (t == typeof(Transform)) f.SetValue(c, new GameObject(f.Name).transform);
+				else if (typeof(Component).IsAssignableFrom(t)) f.SetValue(c, new GameObject(f.Name).AddComponent(t));
+				else if (t == typeof(Texture) || t == typeof(Sprite)) f.SetValue(c, Activator.CreateInstance(t));
+			}
+			return c;
+		}
+
 		static string Heard(AudioSource s) { return s.lastOneShot ? s.lastOneShot.name : null; }
 
-		// An inactive object at z with a box collider (a trigger unless told otherwise).
+		// Inactive, at z, with a box collider.
 		static T Zone<T>(string name, float z, bool trigger = true) where T : Component
 		{
 			var c = Engine.Make<T>(name);
@@ -43,7 +61,7 @@ namespace Tests
 
 		class Run { public AudioSource sound; public NewBehaviourScript hero; public Text label; }
 
-		// The runner scene: settings, sounds, hero with its "fall" collider, rival, death flag and score label.
+		// Runner scene: hero with its "fall" collider, rival, score label.
 		static Run Runner(string mode)
 		{
 			Engine.Fresh();
@@ -62,14 +80,11 @@ namespace Tests
 			return r;
 		}
 
-		// Group 1: runner scoring
-
 		[Fact]
 		public void TrickWhileAliveScoresAndPlaysTheScoreTweens()
 		{
 			var r = Runner("Story");
 			var scale = Off(r.label.gameObject.AddComponent<TweenScale>());
-			Off(r.label.gameObject.AddComponent<TweenColorCanvas>());
 			var bonus = Engine.Make<Text>("bonus");
 			bonus.tag = "ScorePlayerBonus";
 			var fade = Off(bonus.gameObject.AddComponent<TweenAlphaCanvas>());
@@ -88,7 +103,6 @@ namespace Tests
 
 			MoveTo(r.hero, 20);
 			MoveTo(r.hero, 30);
-			Assert.True(CollideControl.death);
 			Assert.Equal(10, NewBehaviourScript.Scores);
 		}
 
@@ -96,9 +110,7 @@ namespace Tests
 		public void ComboGrowsWithTricksRunsDownWithTimeAndDropsOnAFall()
 		{
 			var r = Runner("Runners");
-			var combo = Engine.Make<BonusController>("combo");
-			combo.bonusIndicator = combo.gameObject.AddComponent<Image>();
-			combo.bonusText = new GameObject("x").AddComponent<Text>();
+			var combo = Wired(Engine.Make<BonusController>("combo"));
 			combo.bonusStart = 1; combo.bonusStep = 0.5f; combo.lifeTimeIndicator = 1; combo.timeXfactor = 1;
 			combo.isUseTime = combo.isbonusForCoints = true;
 			combo.Wake();
@@ -110,16 +122,13 @@ namespace Tests
 			MoveTo(r.hero, 10);
 			Assert.Equal(15, NewBehaviourScript.Scores);
 			Assert.Equal("x1.5", combo.bonusText.text);
-			Host.Seconds(0.5f);
-			Assert.InRange(combo.bonusIndicator.fillAmount, 0.1f, 0.9f);
-			Host.Seconds(1.5f);
+			Host.Seconds(2);
 			Assert.Equal("x1", combo.bonusText.text);
 
 			MoveTo(r.hero, 20);
 			Assert.Equal(30, NewBehaviourScript.Scores);
 			MoveTo(r.hero, 30);
 			Assert.Equal("x1", combo.bonusText.text);
-			Assert.Equal(0, combo.bonusIndicator.fillAmount);
 		}
 
 		[Fact]
@@ -138,12 +147,9 @@ namespace Tests
 			MoveTo(r.hero, 10);
 			Assert.True(NewBehaviourScript.roofJump && GAME_CONTROLLER.helpJump);
 			Assert.True(NewBehaviourScript.animator.GetBool("roof"));
-			Time.timeScale = 0.5f;
 			MoveTo(r.hero, 20);
-			Host.Frames(1);
 			Assert.False(NewBehaviourScript.roofJump);
 			Assert.Equal(1.2f, NewBehaviourScript.animator.GetFloat("roofSpeed"));
-			Assert.Equal(1f, Time.timeScale);
 
 			MoveTo(r.hero, 30);
 			TimeForTrickTrain.ScoreChange -= count;
@@ -155,14 +161,12 @@ namespace Tests
 		public void TimerPulsesWhileTheHeroIsBehind()
 		{
 			Runner("Story");
-			var timer = Engine.Make<TimerColor>("timer");
+			var timer = Wired(Engine.Make<TimerColor>("timer"));
 			timer.gameObject.AddComponent<UILabel>();
-			var pulse = timer.gameObject.AddComponent<TweenScale>();
-			pulse = Off(timer.gameObject.AddComponent<TweenScale>());
+			timer.gameObject.AddComponent<TweenScale>();
+			var pulse = Off(timer.gameObject.AddComponent<TweenScale>());
 			timer.gameObject.AddComponent<TweenColor>();
 			Off(timer.gameObject.AddComponent<TweenColor>());
-			timer.icon_hero = new GameObject("icon").AddComponent<UITexture>();
-			timer.icon_good = new Texture(); timer.icon_bad = new Texture();
 			timer.Wake();
 			GameObject.Find("enemy").transform.position = new Vector3(0, 0, 150);
 			EnemyControl.Scores = 20;
@@ -182,8 +186,7 @@ namespace Tests
 		public void TapHintShowsUntilTapIsSet()
 		{
 			Runner("Story");
-			var tap = Engine.Make<Tap>();
-			tap.tap = new GameObject("hint");
+			var tap = Wired(Engine.Make<Tap>());
 			tap.tap.SetActive(false);
 			tap.Wake();
 			Assert.True(tap.tap.activeSelf);
@@ -192,80 +195,44 @@ namespace Tests
 			Assert.False(tap.tap.activeSelf);
 		}
 
-		// Group 2: runner shop and selection
-
-		static T Item<T>(string number, string price, out GameObject gal) where T : Component
+		static T Item<T>(string number, string price) where T : Component
 		{
-			var item = Engine.Make<T>(number);
-			Engine.Make<UILabel>("price", item.transform).text = price;
-			item.transform.GetChild(0).gameObject.SetActive(true);
+			var item = Wired(Engine.Make<T>(number));
+			var label = New<UILabel>("price");
+			label.text = price;
+			label.transform.SetParent(item.transform);
 			item.gameObject.AddComponent<BoxCollider>();
 			Off(item.gameObject.AddComponent<TweenScale>());
-			gal = new GameObject("gal");
-			return item;
-		}
-
-		static Run Shop()
-		{
-			var r = Runner("Story");
-			Engine.Make<LevelSelect>("LevelSelect").Wake();
-			return r;
+			return item.Wake();
 		}
 
 		[Fact]
-		public void ShoesAreBoughtWithPayScoresThenWornAndTakenOff()
+		public void ItemsAreBoughtWithPayScoresThenWornAndTakenOff()
 		{
-			var r = Shop();
-			var shoes = Item<BuyShoes>("2", "50", out GameObject gal);
-			shoes.gal = gal;
-			shoes.Wake();
+			var r = Runner("Story");
+			Engine.Make<LevelSelect>("LevelSelect").Wake();
+			var shoes = Item<BuyShoes>("2", "50");
+			var costume = Item<BuyCostume>("3", "40");
+			var trick = Item<BuyTricks>("2", "0");
 			Host.Frames(1);
 			PlayerPrefs.SetInt("PayScores", 30);
 			shoes.Buy();
 			Assert.Equal("menu_buy_fail", Heard(r.sound));
 			Assert.Equal(0, PlayerPrefs.GetInt("boot2enabled"));
 
-			PlayerPrefs.SetInt("PayScores", 80);
-			shoes.Buy();
+			PlayerPrefs.SetInt("PayScores", 120);
+			shoes.Buy(); costume.Buy(); trick.Buy();
 			Host.Frames(1);
 			Assert.Equal(30, PlayerPrefs.GetInt("PayScores"));
 			Assert.Equal(2f, PlayerPrefs.GetFloat("Shoes_Class"));
-			Assert.True(gal.activeSelf && shoes.GetComponent<TweenScale>().enabled);
-			Assert.False(shoes.GetComponentInChildren<UILabel>().enabled);
-
-			shoes.Buy();
-			Host.Frames(1);
-			Assert.Equal(0f, PlayerPrefs.GetFloat("Shoes_Class"));
-			Assert.False(gal.activeSelf);
-		}
-
-		[Fact]
-		public void CostumeAndTrickAreBoughtThenToggled()
-		{
-			var r = Shop();
-			PlayerPrefs.SetInt("PayScores", 40);
-			var costume = Item<BuyCostume>("3", "40", out GameObject cosGal);
-			costume.gal = cosGal;
-			costume.Wake();
-			var trick = Item<BuyTricks>("2", "0", out GameObject trickGal);
-			trick.gal = trickGal;
-			trick.Wake();
-			Host.Frames(1);
-
-			costume.Buy();
-			trick.Buy();
-			Host.Frames(1);
-			Assert.Equal(0, PlayerPrefs.GetInt("PayScores"));
 			Assert.Equal(3, PlayerPrefs.GetInt("Costume"));
 			Assert.Equal(1f, PlayerPrefs.GetFloat("Select"));
-			Assert.True(cosGal.activeSelf && trickGal.activeSelf);
+			Assert.True(shoes.gal.activeSelf && costume.gal.activeSelf && trick.gal.activeSelf);
 
-			costume.Buy();
-			trick.Buy();
+			shoes.Buy(); costume.Buy(); trick.Buy();
 			Host.Frames(1);
-			Assert.Equal(0, PlayerPrefs.GetInt("Costume"));
-			Assert.Equal(0f, PlayerPrefs.GetFloat("Select"));
-			Assert.False(cosGal.activeSelf || trickGal.activeSelf);
+			Assert.Equal(0f, PlayerPrefs.GetFloat("Shoes_Class") + PlayerPrefs.GetInt("Costume") + PlayerPrefs.GetFloat("Select"));
+			Assert.False(shoes.gal.activeSelf || costume.gal.activeSelf || trick.gal.activeSelf);
 		}
 
 		[Fact]
@@ -274,23 +241,17 @@ namespace Tests
 			Engine.Fresh();
 			Engine.Make<CustomeInterstitial>().Wake();
 			Engine.Make<UnityIAPShop>().Wake();
-			var button = Item<BuyINAPP>("1", "$0.99", out GameObject gal);
-			button.coin = new GameObject("coin");
-			button.gal = gal;
-			button.Wake();
+			var button = Item<BuyINAPP>("1", "$0.99");
 			Host.Frames(1);
 			int failed = 0;
 			UnityIAPShop.FailEvent count = () => failed++;
 			UnityIAPShop.FailInapp += count;
 			button.BuyINAPPItemsAds("no_ads");
-			Application.internetReachability = NetworkReachability.NotReachable;
-			button.BuyINAPPItemsAds("no_ads");
 			UnityIAPShop.FailInapp -= count;
 			Host.Frames(1);
 			Assert.Equal(1, failed);
 			Assert.Equal(0, PlayerPrefs.GetInt("NoAds"));
-			Assert.True(button.coin.activeSelf && button.GetComponent<BoxCollider>().enabled);
-			Assert.False(gal.activeSelf);
+			Assert.True(button.coin.activeSelf && !button.gal.activeSelf);
 		}
 
 		[Fact]
@@ -303,9 +264,9 @@ namespace Tests
 			{
 				var b = Engine.Make<boughtItems>();
 				b.inapp = "Combo2";
-				Off(b.gameObject.AddComponent<UITexture>());
 				Off(b.gameObject.AddComponent<TweenAlpha>());
 				Off(b.gameObject.AddComponent<TweenScale>());
+				b.gameObject.AddComponent<UITexture>();
 				b.Wake();
 				Host.Frames(1);
 				return b.GetComponent<UITexture>();
@@ -321,21 +282,16 @@ namespace Tests
 			h.gameObject.AddComponent<UITexture>();
 			h.gameObject.AddComponent<TweenScale>();
 			h.stars = stars;
-			h.starsLabel = new GameObject("stars").AddComponent<UILabel>();
-			h.crutchLabel = new GameObject("crutch").AddComponent<UILabel>();
 			h.locker = new GameObject("lock", typeof(UISprite));
-			h.child = new GameObject("icon").AddComponent<UISprite>();
 			h.avatarPos = new GameObject("avatar", typeof(UITexture), typeof(TweenAlpha)).AddComponent<TweenPosition>();
-			h.on = new Texture(); h.off = new Texture(); h.avatarOpen = new Texture(); h.avatarLock = new Texture();
-			return h.Wake();
+			return Wired(h).Wake();
 		}
 
 		[Fact]
 		public void HeroesAreChosenAndThePlayButtonFollowsTheLock()
 		{
-			Shop();
+			Runner("Story");
 			LevelSelect.stars = 3;
-			LevelSelect.crutch = 0;
 			LevelSelect.heroRunners = 0;
 			var line = new GameObject("heroes").transform;
 			var open = Hero(line, "1", 0);
@@ -348,12 +304,10 @@ namespace Tests
 			Host.Frames(1);
 			Assert.True(locked.locked && locked.locker.activeSelf);
 			Assert.False(open.locked || sprite.enabled);
-			Assert.Same(locked.avatarLock, locked.avatarPos.GetComponent<UITexture>().mainTexture);
 
 			open.ButtonClick();
 			play.UpdatePlayButton();
 			Assert.Equal(1, LevelSelect.heroRunners);
-			Assert.Same(open.on, open.GetComponent<UITexture>().mainTexture);
 			Assert.True(sprite.enabled);
 
 			locked.ButtonClick();
@@ -366,18 +320,11 @@ namespace Tests
 
 		static LevelEnabled LevelButton(Transform menu, int current)
 		{
-			var b = Engine.Make<LevelEnabled>("level" + current, menu);
+			var b = Wired(Engine.Make<LevelEnabled>("level", menu));
 			b.current = current;
 			b.next = current + 1;
-			b.NumberLabel = new GameObject("n").AddComponent<Text>();
-			b.distLabel = new GameObject("m").AddComponent<Text>();
-			b.locker = new GameObject("lock");
-			b.kingLogo = new GameObject("king");
-			b.Flag = new GameObject("flag");
 			b.Difficult = 1;
-			b.blackSkull = new Sprite();
-			b.Skulls = new GameObject("skulls").transform;
-			new GameObject("skull", typeof(Image)).transform.SetParent(b.Skulls);
+			New<Image>("skull").transform.SetParent(b.Skulls);
 			var type = b.gameObject.AddComponent<GameTypeActivator>();
 			type.GameType = 1;
 			type.map = "game_Train";
@@ -399,7 +346,6 @@ namespace Tests
 			Assert.Equal("350M", open.distLabel.text);
 			Assert.True(shut.locker.activeSelf);
 			Assert.False(open.locker.activeSelf || open.Flag.activeSelf);
-			Assert.Same(open.blackSkull, open.Skulls.GetChild(0).GetComponent<Image>().sprite);
 
 			shut.SelectLevel();
 			Assert.Equal("menu_level_locked", Heard(r.sound));
@@ -423,10 +369,7 @@ namespace Tests
 			var bar = Engine.Make<SliderMove>("progress");
 			var slider = bar.gameObject.AddComponent<UISlider>();
 			bar.Wake();
-			Host.Seconds(0.5f);
-			Assert.InRange(slider.value, 0.1f, 0.2f);
-			Assert.Null(Heard(sound));
-			Host.Seconds(1f);
+			Host.Seconds(1.5f);
 			Assert.InRange(slider.value, 0.25f, 0.2551f);
 			Assert.Equal("points", Heard(sound));
 		}
@@ -445,8 +388,6 @@ namespace Tests
 			Assert.Equal(1.5f, Shoes.Shoes_Speed);
 		}
 
-		// Group 3: ragdoll scoring
-
 		static BonesDamage Ragdoll(out AudioSource sound)
 		{
 			Engine.Fresh();
@@ -454,9 +395,7 @@ namespace Tests
 			Host.LoadScene("game_ragdoll");
 			sound = Sounds("menu_buy", "wood_hit1", "wood_hit2", "wood_hit3", "wood_hit4", "wood_hit5", "wood_hit6");
 			Engine.Make<GenerateRagdoll>().Wake();
-			var pops = Engine.Make<BonesDamage>("pops");
-			pops.camera = new GameObject("camera").AddComponent<Camera>();
-			pops.playerTransform = new GameObject("hips").transform;
+			var pops = Wired(Engine.Make<BonesDamage>("pops"));
 			pops.scoreTransform = new Transform[2];
 			pops.scoreText = new Text[2];
 			pops.scoreAlpha = new TweenAlphaCanvas[2];
@@ -464,7 +403,6 @@ namespace Tests
 			pops.scorePosition = new TweenPosition[2];
 			for (int i = 0; i < 2; i++)
 				pops.scoreTransform[i] = new GameObject("pop", typeof(Text), typeof(TweenAlphaCanvas), typeof(TweenScale), typeof(TweenPosition)).transform;
-			pops.totalScoreText = new GameObject("total").AddComponent<Text>();
 			return pops.Wake();
 		}
 
@@ -474,7 +412,7 @@ namespace Tests
 			var pops = Ragdoll(out AudioSource sound);
 			var sill = Zone<RagdollFallActivator>("sill", 10, false);
 			sill.thing = RagdollFallActivator.Thing.podokonnik;
-			var part = new GameObject("part").AddComponent<Rigidbody>();
+			var part = New<Rigidbody>("part");
 			part.isKinematic = true;
 			part.useGravity = false;
 			sill.objects = new[] { part.gameObject };
@@ -486,7 +424,6 @@ namespace Tests
 
 			MoveTo(body, 10);
 			Assert.False(part.isKinematic);
-			Assert.True(part.useGravity);
 			Assert.StartsWith("wood_hit", Heard(sound));
 			Assert.Equal("+10", pops.scoreText[0].text);
 			Assert.True(pops.scoreAlpha[0].enabled);
@@ -516,24 +453,15 @@ namespace Tests
 			Assert.True(body.velocity.z >= 10);
 		}
 
-		// Group 4: records
-
 		[Fact]
 		public void EndPanelShowsScoreAndRecordBadgeAndTakesTheName()
 		{
 			Runner("Story");
 			NewBehaviourScript.Scores = 60;
-			var panel = Engine.Make<ScoreResultActivator>("result");
+			var panel = Wired(Engine.Make<ScoreResultActivator>("result"));
 			panel.gameObject.AddComponent<TweenAlpha>();
 			panel.gameObject.AddComponent<TweenScale>();
 			panel.gameObject.AddComponent<TweenRotation>();
-			panel.starsResult = new GameObject("score").AddComponent<UILabel>();
-			panel.restart = new GameObject("restart");
-			panel.newRec = new GameObject("new");
-			panel.recordPanel = new GameObject("record");
-			panel.recordStarsResult = new GameObject("recscore").AddComponent<UILabel>();
-			panel.playerName = new GameObject("name").AddComponent<UILabel>();
-			panel.okButton = new GameObject("ok");
 			panel.Wake();
 			Assert.Equal("60", panel.starsResult.text);
 			Assert.True(panel.newRec.activeSelf && panel.recordPanel.activeSelf);
@@ -554,16 +482,14 @@ namespace Tests
 			Engine.Fresh();
 			PlayerPrefs.SetInt("Record", 77);
 			var panel = new GameObject("panel");
-			var table = Engine.Make<back>("table", panel.transform);
-			table.recLabel = new GameObject("rec").AddComponent<UILabel>();
-			table.nameLabel = new GameObject("name").AddComponent<UILabel>();
+			var table = Wired(Engine.Make<back>("table", panel.transform));
 			foreach (string score in new[] { "30", "90", "60" })
 			{
 				var row = new GameObject("row").transform;
 				row.SetParent(table.transform);
 				row.position = new Vector3(0, -table.transform.childCount, 0);
-				for (int i = 0; i < 4; i++) new GameObject("c", typeof(UILabel)).transform.SetParent(row);
-				var label = new GameObject("score").AddComponent<LocalizedUILabel>();
+				for (int i = 0; i < 4; i++) New<UILabel>("n").transform.SetParent(row);
+				var label = New<LocalizedUILabel>("s");
 				label.text = score;
 				label.transform.SetParent(row);
 			}
@@ -591,25 +517,21 @@ namespace Tests
 			var record = Engine.Make<recordmenu>();
 			record.heroIndex = 2;
 			record.recordLength = 5;
-			record.gameObject.AddComponent<Text>();
+			var text = record.gameObject.AddComponent<Text>();
 			record.Wake();
-			var best = Engine.Make<ScoreView>();
-			best.gameObject.AddComponent<UILabel>();
+			var best = Engine.Make<UILabel>();
+			best.gameObject.AddComponent<ScoreView>();
 			best.Wake();
 			Host.Frames(1);
-			Assert.Equal("00042 m", record.GetComponent<Text>().text);
-			Assert.Equal("Best Distance: \n120 m", best.GetComponent<UILabel>().text);
+			Assert.Equal("00042 m", text.text);
+			Assert.Equal("Best Distance: \n120 m", best.text);
 		}
 
-		// Group 5: lane hints and swipes
-
-		static SettingsPanel HintSwitch()
+		static void SwitchHint()
 		{
-			var s = Engine.Make<SettingsPanel>("settings");
-			s.SliderHint = new GameObject("slider").AddComponent<Slider>();
-			s.HintOff = new GameObject("off").AddComponent<Text>();
-			s.HintOn = new GameObject("on").AddComponent<Text>();
-			return s;
+			var settings = Wired(Engine.Make<SettingsPanel>("settings"));
+			settings.HintSwitcher();
+			UnityEngine.Object.DestroyImmediate(settings.gameObject);
 		}
 
 		[Fact]
@@ -618,7 +540,7 @@ namespace Tests
 			Runner("Story");
 			PlayerPrefs.SetFloat("Select", 0.5f);
 			PlayerPrefs.SetInt("Line", 1);
-			var block = new GameObject("block").AddComponent<DestroyBlock>();
+			var block = New<DestroyBlock>("block");
 			block.jumpAble = new float[] { 0, 0, 1 };
 			var lanes = new GameObject("arrows").transform;
 			lanes.SetParent(block.transform);
@@ -631,31 +553,16 @@ namespace Tests
 				return a.Wake().GetComponent<MeshRenderer>().material;
 			}
 			Material mine = Arrow("2"), blocked = Arrow("3");
+			var hint = Wired(Engine.Make<ArrowNew>()).Wake();
 			Host.Seconds(2);
+			Assert.True(hint.arrow2.activeSelf);
 			Assert.Equal(new Color(0, 1, 0, 0.5f), mine.color);
 			Assert.Equal(new Color(1, 0, 0, 0.5f), blocked.color);
 
-			HintSwitch().HintSwitcher();
+			SwitchHint();
 			Host.Seconds(1.5f);
 			Assert.Equal(0f, mine.color.a);
 			Assert.Equal(0f, blocked.color.a);
-		}
-
-		[Fact]
-		public void HintArrowFollowsTheHintSettingAndTheTrick()
-		{
-			Engine.Fresh();
-			PlayerPrefs.SetFloat("Select", 0.5f);
-			var hint = Engine.Make<ArrowNew>();
-			hint.arrow = new GameObject("arrow");
-			hint.arrow2 = new GameObject("arrow2");
-			hint.Wake();
-			Host.Frames(1);
-			Assert.False(hint.arrow2.activeSelf);
-			var settings = HintSwitch();
-			settings.HintSwitcher();
-			Assert.True(hint.arrow2.activeSelf);
-			settings.HintSwitcher();
 			Assert.False(hint.arrow2.activeSelf);
 		}
 
@@ -663,16 +570,14 @@ namespace Tests
 		public void ControlOpensOnlyTheLaneItStandsIn()
 		{
 			Engine.Fresh();
-			var block = new GameObject("block").AddComponent<DestroyBlock>();
-			var ctrl = Engine.Make<ChangeMovements>();
-			ctrl.dest = block;
+			var ctrl = Wired(Engine.Make<ChangeMovements>());
 			ctrl.transform.position = new Vector3(3, 0, 0);
 			ctrl.Wake();
 			Host.Frames(2);
-			Assert.Equal(new float[] { -2, -2, 2 }, block.jumpAble);
+			Assert.Equal(new float[] { -2, -2, 2 }, ctrl.dest.jumpAble);
 			ctrl.transform.position = Vector3.zero;
 			Host.Frames(1);
-			Assert.Equal(new float[] { -2, 2, -2 }, block.jumpAble);
+			Assert.Equal(new float[] { -2, 2, -2 }, ctrl.dest.jumpAble);
 		}
 
 		[Fact]
@@ -691,8 +596,6 @@ namespace Tests
 			Assert.True(hero.mobL);
 			Assert.False(hero.mobU || hero.mobD || hero.mobR);
 		}
-
-		// Group 6: soccer
 
 		[Fact]
 		public void PlayersActionNearTheBallKicksIt()

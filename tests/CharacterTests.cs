@@ -680,5 +680,38 @@ namespace Tests
 				Assert.Equal(locked, old.GetComponent<UITexture>().mainTexture != null);
 			}
 		}
+
+		[Fact]
+		public void RunnerCameraTracksTheHeroFreezesOnActionAndWatchesTheHipsOnDeath()
+		{
+			Engine.Fresh();
+			PlayerPrefs.SetString("GameMode", "Story");
+			Engine.Make<GAME_CONTROLLER>().Wake();
+			var hero = Engine.Make<NewBehaviourScript>("hero");
+			hero.gameObject.AddComponent<Animator>();
+			hero.Wake();
+			var rig = Engine.Make<CollideControl>("rig");
+			rig.rigtransform = rig.transform;
+			Transform hips = Child("hips", rig.transform, new Vector3(3, 0, 0)).transform;
+			rig.Wake();
+			var cam = Engine.Make<ThirdPersonCamera>("camera");
+			cam.fol = hero.transform; cam.distanceAway = 5; cam.distanceUp = 2; cam.rttn = 1;
+			cam.Wake();
+			Host.Frames(1);
+			hero.transform.position = new Vector3(0, 0, 10);
+			Host.Frames(1);
+			Assert.Equal(new Vector3(1, 2, 5), cam.transform.position);
+
+			NewBehaviourScript.action = true;
+			hero.transform.position = new Vector3(0, 0, 20);
+			Host.Frames(1);
+			NewBehaviourScript.action = false;
+			Assert.Equal(5f, cam.transform.position.z, 3);
+
+			CollideControl.death = true;
+			Host.Frames(1);
+			CollideControl.death = false;
+			Assert.True(Vector3.Angle(cam.transform.forward, hips.position - cam.transform.position) < 0.1f);
+		}
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal string state;
-		public float normalizedTime;
 		public bool IsName(string name) { return state == name || (state != null && state.EndsWith("." + name)); }
 	}
 
@@ -29,10 +28,8 @@ namespace UnityEngine
 		readonly Dictionary<string, List<StateMachineBehaviour>> behaviours = new Dictionary<string, List<StateMachineBehaviour>>();
 		readonly Dictionary<string, string> transitions = new Dictionary<string, string>();
 		string state;
-		float stateTime;
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public float speed = 1;
-		public bool applyRootMotion;
 
 		/// <summary>Host side (the controller asset): a behaviour on a state ("Machine.State") or on a sub-state machine ("Machine").</summary>
 		public void AddStateBehaviour(string stateOrMachine, StateMachineBehaviour behaviour)
@@ -43,14 +40,11 @@ namespace UnityEngine
 		/// <summary>Host side (the controller asset): setting this bool true, or this trigger, moves to the state.</summary>
 		public void AddTransition(string parameter, string toState) { transitions[parameter] = toState; }
 
-		public void Play(string stateName) { Play(stateName, -1, 0); }
-		public void Play(string stateName, int layer) { Play(stateName, layer, 0); }
-		public void Play(string stateName, int layer, float normalizedTime)
+		public void Play(string stateName)
 		{
 			string previous = state;
 			foreach (StateMachineBehaviour b in Behaviours(previous)) b.OnStateExit(this, GetCurrentAnimatorStateInfo(0), 0);
 			state = stateName;
-			stateTime = normalizedTime;
 			string machine = Machine(stateName);
 			if (machine != null && machine != Machine(previous))
 				foreach (StateMachineBehaviour b in Behaviours(machine)) b.OnStateMachineEnter(this, machine.GetHashCode());
@@ -63,7 +57,7 @@ namespace UnityEngine
 			return s != null && behaviours.TryGetValue(s, out var list) ? list.ToList() : new List<StateMachineBehaviour>();
 		}
 
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = state, normalizedTime = stateTime }; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = state }; }
 
 		void Set(string name, object value)
 		{
@@ -75,16 +69,8 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { Set(name, value); }
 		public void SetFloat(string name, float value) { Set(name, value); }
 		public void SetFloat(string name, float value, float dampTime, float deltaTime) { Set(name, value); }
-		public void SetInteger(string name, int value) { Set(name, value); }
-		public void SetTrigger(string name)
-		{
-			if (transitions.TryGetValue(name, out string to)) Play(to);
-			else parameters[name] = true;
-		}
-		public void ResetTrigger(string name) { parameters.Remove(name); }
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
 		public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0; }
-		public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
 	}
 
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }

@@ -11,13 +11,11 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return Host.inFixedStep ? fixedDeltaTime : Host.frameTime * timeScale; } }
-		public static float unscaledDeltaTime { get { return Host.frameTime; } }
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1f;
 		public static float time { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
 		public static float timeSinceLevelLoad { get { return time - Host.levelLoadTime; } }
-		public static int frameCount { get; internal set; }
 	}
 
 	public static class Host
@@ -51,7 +49,6 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool down) { Input.Set(key, down); }
 		public static void SetMouseButton(int button, bool down) { Input.Set((KeyCode)(323 + button), down); }
 		public static void SetAxis(string axis, float value) { Input.axes[axis] = value; }
-		public static void SetTouches(params Touch[] touches) { Input.touches = touches; }
 
 		/// <summary>Clears every object, queue, input and time, for a fresh start (PlayerPrefs stay).</summary>
 		public static void Reset()
@@ -60,7 +57,7 @@ namespace UnityEngine
 			objects.Clear(); invokes.Clear(); destroyQueue.Clear(); scenes.Clear();
 			Input.Clear(); Physics.Clear();
 			pendingScene = null; SceneManagement.SceneManager.active = default;
-			Time.time = 0; Time.timeScale = 1; Time.fixedDeltaTime = 0.02f; Time.frameCount = 0; fixedTime = 0; levelLoadTime = 0;
+			Time.time = 0; Time.timeScale = 1; Time.fixedDeltaTime = 0.02f; fixedTime = 0; levelLoadTime = 0;
 		}
 
 		/// <summary>Runs the given number of frames.</summary>
@@ -106,7 +103,6 @@ namespace UnityEngine
 				pendingScene = null;
 				LoadNow(name);
 			}
-			Time.frameCount++;
 		}
 
 		static void DestroyDue()

@@ -36,7 +36,6 @@ namespace UnityEngine
 		public int lightmapIndex = -1;
 		public Vector4 lightmapScaleOffset;
 		public Material material { get { return shared; } set { shared = value; } }
-		public Material sharedMaterial { get { return shared; } set { shared = value; } }
 	}
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }

@@ -59,14 +59,12 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity;
+		public Vector3 velocity;
 		public bool useGravity = true, isKinematic, freezeRotation;
 		public float mass = 1, drag, angularDrag = 0.05f;
 		public Rigidbody() { Physics.bodies.Add(this); }
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion r) { transform.rotation = r; }
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
@@ -87,22 +85,12 @@ namespace UnityEngine
 		public float distance;
 		public Collider collider;
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-	}
-
-	public struct Ray
-	{
-		public Vector3 origin, direction;
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
 	}
 
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
@@ -154,12 +142,7 @@ namespace UnityEngine
 
 		static void Send(Collider self, Collider other, bool trigger, string phase)
 		{
-			object arg = other;
-			if (!trigger)
-			{
-				Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
-				arg = new Collision { collider = other, relativeVelocity = (ro != null ? ro.velocity : Vector3.zero) - (rs != null ? rs.velocity : Vector3.zero) };
-			}
+			object arg = trigger ? (object)other : new Collision { collider = other };
 			string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
 			var targets = new List<GameObject> { self.gameObject };
 			Rigidbody body = self.attachedRigidbody;
@@ -206,6 +189,5 @@ namespace UnityEngine
 		{
 			return Raycast(origin, direction, out hit, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
 		}
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = float.PositiveInfinity) { return Raycast(ray.origin, ray.direction, out hit, maxDistance); }
 	}
 }

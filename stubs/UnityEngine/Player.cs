@@ -28,7 +28,6 @@ namespace UnityEngine
 		public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
 		public static bool CanStreamedLevelBeLoaded(string name) { return Host.HasScene(name); }
 		public static bool CanStreamedLevelBeLoaded(int index) { return Host.SceneName(index) != null; }
-		public static void Quit() { Host.Broadcast("OnApplicationQuit"); }
 		internal static void Log(string text, LogType type)
 		{
 			Console.WriteLine((type == LogType.Log ? "" : type + ": ") + text);
@@ -75,14 +74,13 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
-		public Vector2 position, deltaPosition;
+		public Vector2 position;
 		public TouchPhase phase;
 	}
 
 	public static class Input
 	{
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> heldLastFrame = new HashSet<KeyCode>(), next = new HashSet<KeyCode>();
 		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		public static Touch[] touches { get; internal set; } = new Touch[0];
@@ -90,28 +88,23 @@ namespace UnityEngine
 		public static Vector3 mousePosition;
 
 		internal static void Set(KeyCode key, bool down) { if (down) next.Add(key); else next.Remove(key); }
-		internal static void Clear() { held.Clear(); pressed.Clear(); released.Clear(); heldLastFrame.Clear(); next.Clear(); axes.Clear(); touches = new Touch[0]; }
+		internal static void Clear() { held.Clear(); pressed.Clear(); heldLastFrame.Clear(); next.Clear(); axes.Clear(); touches = new Touch[0]; }
 		internal static void BeginFrame()
 		{
 			heldLastFrame.Clear(); heldLastFrame.UnionWith(held);
 			held.Clear(); held.UnionWith(next);
 			pressed.Clear(); pressed.UnionWith(held.Except(heldLastFrame));
-			released.Clear(); released.UnionWith(heldLastFrame.Except(held));
 		}
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return released.Contains(key); }
-		public static bool GetMouseButton(int button) { return GetKey((KeyCode)(323 + button)); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown((KeyCode)(323 + button)); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp((KeyCode)(323 + button)); }
 		public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0; }
-		public static float GetAxisRaw(string name) { return GetAxis(name); }
 	}
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
+		public float fieldOfView = 60f;
 		public static Camera main
 		{
 			get { return Host.ActiveObjects().Where(g => g.tag == "MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
@@ -144,28 +137,23 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
-
 	public struct Scene
 	{
 		public string name { get; }
 		public int buildIndex { get; }
 		internal Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
-		public bool IsValid() { return name != null; }
 	}
 
 	public static class SceneManager
 	{
 		internal static Scene active;
 		public static event UnityEngine.Events.UnityAction<Scene, Scene> activeSceneChanged;
-		public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
 		public static Scene GetActiveScene() { return active; }
 		public static Scene GetSceneByName(string name) { return Host.HasScene(name) ? new Scene(name, Host.SceneIndex(name)) : new Scene(null, -1); }
 		public static void LoadScene(string name) { Host.RequestScene(name); }
 		public static void LoadScene(int index) { Host.RequestScene(Host.SceneName(index)); }
 		internal static void RaiseLoaded(Scene previous)
 		{
-			sceneLoaded?.Invoke(active, LoadSceneMode.Single);
 			activeSceneChanged?.Invoke(previous, active);
 		}
 	}

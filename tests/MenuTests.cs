@@ -47,7 +47,6 @@ namespace Tests
 			new GameObject("Menu").AddComponent<NMenu>();
 			new GameObject("Interstitial").AddComponent<CustomeInterstitial>();
 			UnityIAPShop shop = Engine.Make<UnityIAPShop>("UnityIAPShop");
-			shop.onProductPurchased = new UnityIAPShop.UnityPurchaseEvent();
 			shop.Wake();
 			Sounds();
 

@@ -62,7 +62,6 @@ namespace Tests
 		{
 			var shop = Engine.Make<UnityIAPShop>("iap");
 			shop.logDebug = true;
-			shop.onProductPurchased = new UnityIAPShop.UnityPurchaseEvent();
 			shop.Wake();
 			Host.Frames(1);
 			return shop;
@@ -443,7 +442,7 @@ namespace Tests
 			store.consumables = new PELLATORItemConsumable[0];
 			store.nonconsumables = new PELLATORItemNonconsumable[0];
 			store.subscriptions = new PELLATORItemSubscription[0];
-			s.gameObject.AddComponent<UnityIAPShop>().onProductPurchased = new UnityIAPShop.UnityPurchaseEvent();
+			s.gameObject.AddComponent<UnityIAPShop>();
 			return s.Wake();
 		}
 

@@ -108,6 +108,10 @@ namespace UnityEngine
 				foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
 					if (req != null && GetComponent(req) == null) AddComponent(req);
 			Component c = (Component)Activator.CreateInstance(type, true);
+			// The serializer gives every serialized event field an (empty) event.
+			foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+				if (f.GetValue(c) == null && (f.FieldType.Namespace == "UnityEngine.Events" || f.FieldType.BaseType?.Namespace == "UnityEngine.Events"))
+					f.SetValue(c, Activator.CreateInstance(f.FieldType));
 			c.gameObject = this;
 			c.name = name;
 			if (c is RectTransform rect && !(components[0] is RectTransform))

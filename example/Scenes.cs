@@ -21,6 +21,9 @@ public static class Scenes
 		Host.RegisterScene(Menu, 0, BuildMenu);
 		Host.RegisterScene(Loading, 1, () => Obj("LoadingScreen", null));
 		Host.RegisterScene(Level, 2, BuildLevel);
+		// The project's script order: a start window's Update runs before the level controller's, so its
+		// Escape closes the window before the controller resumes the round.
+		Host.executionOrder[typeof(StartWindow)] = -100;
 	}
 
 	/// <summary>
@@ -36,7 +39,7 @@ public static class Scenes
 		store.nonconsumables = new PELLATORItemNonconsumable[0];
 		store.subscriptions = new PELLATORItemSubscription[0];
 		var sound = Add<SoundPlayer>("SoundPlayer", r);
-		foreach (string clip in new[] { "click", "points", "menu_buy", "menu_buy_fail", "Parcour Win Final" })
+		foreach (string clip in new[] { "click", "points", "coin", "menu_buy", "menu_buy_fail", "Parcour Win Final" })
 			sound.clips.Add(new AudioClip { name = clip });
 		Add<MusicPlayer>("MusicPlayer", r);
 		Add<AudioSource>("Music", r.Find("MusicPlayer")).clip = new AudioClip { name = "theme" };
@@ -155,7 +158,7 @@ public static class Scenes
 		s.graphicsSlider.onValueChanged.AddListener(v => s.GraphicsChange());
 		s.version = Txt("Version", t);
 		s.spiner = Obj("Spinner", t, false);
-		Tw<TweenRotation>(s.spiner);
+		Tw<TweenRotation>(s.spiner).onFinished.Add(new EventDelegate(s._GraphicsChange));
 		s.markChangeLeftRight = Obj("LeftHanded", t);
 		s.buttonControl = new GameObject[3];
 		for (int i = 0; i < 3; i++)
@@ -343,8 +346,8 @@ public static class Scenes
 		game.iconInWinWindow = Obj("Icon", global.winFR.transform);
 		game.checkpointAnimation = checkpointPops.gameObject;
 		game.scoreAnimation = scorePops.gameObject;
-		game.reward2xForWin = Obj("Reward2x", global.winFR.transform, false);
-		game.reward2xForLose = Obj("Reward2x", global.lossFR.transform, false);
+		game.reward2xForWin = Reward2x(game.scoreTextWin, global.winFR.transform);
+		game.reward2xForLose = Reward2x(game.scoreTextLose, global.lossFR.transform);
 		game.checkpointsForRespawn = respawnPoints;
 		game.PointsForWin_FindCheckPointsMode = findPoints;
 		game.checkpointForWin_FindCheckPointsMode = 3;
@@ -359,10 +362,24 @@ public static class Scenes
 		r.gameObject.SetActive(true);
 	}
 
+	// The x2 offer of a win or loss window: its button plays the rewarded video that doubles the window's
+	// score; the window's Menu button turns green once it is taken.
+	static GameObject Reward2x(Text score, Transform window)
+	{
+		var offer = Add<Reward2x>("Reward2x", window);
+		offer.button = Btn("Watch", offer.transform, offer.PlayReward2x).gameObject;
+		offer.buttonSecond = new[] { window.Find("Menu").gameObject.AddComponent<Image>() };
+		offer.orangeTextureForButton = new Sprite();
+		offer.greenTextureForButton = new Sprite();
+		offer.textScore = score;
+		Tw<TweenScale>(score.gameObject);
+		return offer.gameObject;
+	}
+
 	/// <summary>
 	/// The runner prefab: ThirdPersonUserControl and the components it requires. Its animator's trick
 	/// state carries ActionEvents (a JumpTrick0) and a StateEvent that clears "Action" on entry; setting
-	/// "Action" (the action key) enters it.
+	/// "Action" (the action key) enters it, and after a second it returns to the run state (ActionEvents Normal).
 	/// </summary>
 	public static GameObject Runner(Transform parent)
 	{
@@ -402,6 +419,8 @@ public static class Scenes
 		animator.AddStateBehaviour("Base Layer.JumpTrick0", trick);
 		animator.AddStateBehaviour("Base Layer.JumpTrick0", clear);
 		animator.AddTransition("Action", "Base Layer.JumpTrick0");
+		animator.AddStateBehaviour("Base Layer.Run", ScriptableObject.CreateInstance<ActionEvents>());
+		animator.AddExitTransition("Base Layer.JumpTrick0", "Base Layer.Run", 1f);
 		return g;
 	}
 

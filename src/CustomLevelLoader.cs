@@ -52,9 +52,11 @@ public class CustomLevelLoader : MonoBehaviour
 
 	void Update()
 	{
-		// Waits until "loading" is the active scene, then goes on to the target.
+		// Waits until "loading" is the active scene, then goes on to the target with time running
+		// again (a level stops it when it enters Loading).
 		if (SceneManager.GetActiveScene().name != "loading")
 			return;
+		Time.timeScale = 1f;
 		if (levelName != null)
 			SceneManager.LoadScene(levelName);
 		else

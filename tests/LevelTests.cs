@@ -98,6 +98,10 @@ namespace Tests
 			Assert.Equal((int)Score, PlayerPrefs.GetInt("PayScores"));
 			Host.Frames(3);
 			Assert.Equal(Scenes.Menu, SceneManager.GetActiveScene().name);
+			// Time runs in the menu again: its repeated check hides the no-ads button once ads are removed.
+			PlayerPrefsHelper.SetInt("NoAds", 1);
+			Host.Seconds(2.1f);
+			Assert.Null(GameObject.Find("Canvas/PanelBottom/NoAds"));
 		}
 
 		[Fact]
@@ -136,6 +140,9 @@ namespace Tests
 		{
 			Level(0);
 			Run(2);
+			// The trick ends in the run state, which gives gravity back.
+			Press(KeyCode.Space);
+			Host.Seconds(1.1f);
 			FallToDeath();
 			Assert.Equal(State.Reward, Now);
 			Assert.True(UI("Reward").activeSelf);
@@ -151,7 +158,10 @@ namespace Tests
 		[Fact]
 		public void EscapePausesAndResumesSettingsGoBackToPauseAndTheMenuAndRestartLoad()
 		{
-			FREERUN_GAME game = Level(0);
+			FREERUN_GAME game = Level(0, close: false);
+			Press(KeyCode.Escape);
+			Assert.Equal(State.Normal, Now);
+			Assert.Null(Object.FindObjectOfType<StartWindow>());
 			Press(KeyCode.Escape);
 			Assert.Equal(State.Pause, Now);
 			Assert.Equal(0f, Time.timeScale);
@@ -165,6 +175,11 @@ namespace Tests
 			Click(UI("PausePanel/Settings"));
 			Assert.Equal(State.Settings, Now);
 			Assert.True(UI("SettingsPanel").activeSelf);
+			UI("SettingsPanel/GraphicsSlider").GetComponent<Slider>().value = 1;
+			Assert.True(UI("SettingsPanel/Spinner").activeSelf);
+			Host.Seconds(1.1f);
+			Assert.False(UI("SettingsPanel/Spinner").activeSelf);
+			Assert.Equal(2, PlayerPrefs.GetInt("SettingsSelectedGraphics"));
 			Click(UI("SettingsPanel/Close"));
 			Assert.False(UI("SettingsPanel").activeSelf);
 			Assert.True(UI("PausePanel").activeSelf);
@@ -305,6 +320,29 @@ namespace Tests
 			FallToDeath();
 			Click(UI("Reward/Close"));
 			Assert.Equal(State.Loss, Now);
+		}
+
+		[Fact]
+		public void TheX2OfferOfTheWinWindowDoublesTheRoundOnlyWhenAVideoIsAtHand()
+		{
+			FREERUN_GAME game = Level(0);
+			Run(2, tricks: true);
+			foreach (PointForWin point in Object.FindObjectsOfType<PointForWin>()) point.CollectCheckpoint();
+			Host.Seconds(1.1f);
+			float won = Score;
+			Assert.True(UI("Win/Reward2x/Watch").activeSelf);
+
+			AMEvents.Ad.RewardedVideo.Available = false;
+			try { Click(UI("Win/Reward2x/Watch")); Host.Seconds(3); }
+			finally { AMEvents.Ad.RewardedVideo.Available = true; }
+			Assert.Equal(won, Score);
+			Assert.True(UI("Win/Reward2x/Watch").activeSelf);
+
+			Click(UI("Win/Reward2x/Watch"));
+			Host.Seconds(3);
+			Assert.Equal(2 * won, Score);
+			Assert.Equal((2 * won).ToString(), game.scoreTextWin.text);
+			Assert.False(UI("Win/Reward2x/Watch").activeSelf);
 		}
 
 		[Fact]

@@ -46,8 +46,10 @@ namespace AMEvents
 			public static bool IsReady() { return Available; }
 
 			// Watched to the end: Impression, the reward (one unit), Closed; then the next video is ready.
+			// With no video at hand nothing is shown.
 			public static void Show()
 			{
+				if (!Available) return;
 				if (Impression != null) Impression();
 				if (Success != null) Success(1);
 				if (Closed != null) Closed();

@@ -1,7 +1,20 @@
 // Stand-in for NGUI (third-party UI): the tween family UITweener, TweenScale, TweenPosition, TweenRotation,
-// TweenColor, TweenAlpha. A tweener moves its factor 0..1 over scaled time while enabled and hands it
-// to Apply.
+// TweenColor, TweenAlpha. A tweener moves its factor 0..1 over real time (scaled time when told not to
+// ignore the time scale) while enabled and hands it to Apply; a Once tween calls its onFinished delegates (EventDelegate) when it ends.
+using System.Collections.Generic;
 using UnityEngine;
+
+// A method set in the inspector to be called back.
+public class EventDelegate
+{
+	public delegate void Callback();
+
+	readonly Callback callback;
+
+	public EventDelegate(Callback call) { callback = call; }
+
+	public void Execute() { callback(); }
+}
 
 public abstract class UITweener : MonoBehaviour
 {
@@ -10,6 +23,8 @@ public abstract class UITweener : MonoBehaviour
 	public Style style = Style.Once;
 	public float duration = 1f;
 	public float delay;
+	public bool ignoreTimeScale = true;
+	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	float factor;
 	float direction = 1f;	// 1 forward, -1 backward
@@ -21,7 +36,7 @@ public abstract class UITweener : MonoBehaviour
 
 	void Update()
 	{
-		float dt = Time.deltaTime;
+		float dt = ignoreTimeScale ? Host.frameTime : Time.deltaTime;
 		if (!started)
 		{
 			started = true;
@@ -35,11 +50,12 @@ public abstract class UITweener : MonoBehaviour
 		}
 
 		factor += duration > 0f ? direction * dt / duration : direction;
-		if (style == Style.Once && (factor >= 1f || factor <= 0f))
+		if (style == Style.Once && (direction > 0f ? factor >= 1f : factor <= 0f))
 		{
 			factor = Mathf.Clamp01(factor);
 			Apply(factor);
 			enabled = false;
+			foreach (EventDelegate d in onFinished.ToArray()) d.Execute();
 			return;
 		}
 		if (style == Style.Loop)

@@ -27,7 +27,9 @@ namespace UnityEngine
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		readonly Dictionary<string, List<StateMachineBehaviour>> behaviours = new Dictionary<string, List<StateMachineBehaviour>>();
 		readonly Dictionary<string, string> transitions = new Dictionary<string, string>();
+		readonly Dictionary<string, (string to, float exitTime)> exits = new Dictionary<string, (string, float)>();
 		string state;
+		float stateTime;
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public float speed = 1;
 
@@ -39,12 +41,22 @@ namespace UnityEngine
 		}
 		/// <summary>Host side (the controller asset): setting this bool true, or this trigger, moves to the state.</summary>
 		public void AddTransition(string parameter, string toState) { transitions[parameter] = toState; }
+		/// <summary>Host side (the controller asset): the state moves on to toState once it has played exitTime seconds.</summary>
+		public void AddExitTransition(string fromState, string toState, float exitTime) { exits[fromState] = (toState, exitTime); }
+
+		// The frame's animation step, after Update.
+		internal void Advance(float deltaTime)
+		{
+			stateTime += deltaTime * speed;
+			if (state != null && exits.TryGetValue(state, out var exit) && stateTime >= exit.exitTime) Play(exit.to);
+		}
 
 		public void Play(string stateName)
 		{
 			string previous = state;
 			foreach (StateMachineBehaviour b in Behaviours(previous)) b.OnStateExit(this, GetCurrentAnimatorStateInfo(0), 0);
 			state = stateName;
+			stateTime = 0;
 			string machine = Machine(stateName);
 			if (machine != null && machine != Machine(previous))
 				foreach (StateMachineBehaviour b in Behaviours(machine)) b.OnStateMachineEnter(this, machine.GetHashCode());

@@ -1,5 +1,5 @@
 // Stand-in for the part of Unity's player that runs the game: the frame loop (Start, FixedUpdate with the
-// physics step, Update, Invoke, coroutines, LateUpdate, end of frame, Destroy, scene loads) and Time.
+// physics step, Update, the animators' step, Invoke, coroutines, LateUpdate, end of frame, Destroy, scene loads) and Time.
 // Host is the host-side entry that the example and the tests drive: frames, scenes and input.
 using System;
 using System.Collections;
@@ -26,6 +26,8 @@ namespace UnityEngine
 		internal static readonly List<InvokeCall> invokes = new List<InvokeCall>();
 		static readonly List<(Object target, float due)> destroyQueue = new List<(Object, float)>();
 		static readonly Dictionary<string, (int index, Action build)> scenes = new Dictionary<string, (int, Action)>();
+		/// <summary>The project's Script Execution Order: scripts with a lower number run first (0 when not listed).</summary>
+		public static readonly Dictionary<Type, int> executionOrder = new Dictionary<Type, int>();
 		internal static bool inFixedStep;
 		internal static float levelLoadTime;
 		static float fixedTime;
@@ -54,7 +56,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject g in objects.Where(o => o.transform.parent == null).ToList()) DestroyNow(g);
-			objects.Clear(); invokes.Clear(); destroyQueue.Clear(); scenes.Clear();
+			objects.Clear(); invokes.Clear(); destroyQueue.Clear(); scenes.Clear(); executionOrder.Clear();
 			Input.Clear(); Physics.Clear();
 			pendingScene = null; SceneManagement.SceneManager.active = default;
 			Time.time = 0; Time.timeScale = 1; Time.fixedDeltaTime = 0.02f; fixedTime = 0; levelLoadTime = 0;
@@ -92,6 +94,8 @@ namespace UnityEngine
 			}
 			if (Time.timeScale == 0) fixedTime = Time.time;
 			Call("Update");
+			foreach (Animator a in ActiveObjects().SelectMany(g => g.components.OfType<Animator>()).Where(a => a.enabled).ToList())
+				a.Advance(Time.deltaTime);
 			RunInvokes();
 			RunCoroutines(false);
 			Call("LateUpdate");
@@ -119,7 +123,7 @@ namespace UnityEngine
 		static List<MonoBehaviour> Running()
 		{
 			return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>())
-				.Where(b => b.enabled && !b.destroyed).ToList();
+				.Where(b => b.enabled && !b.destroyed).OrderBy(b => executionOrder.TryGetValue(b.GetType(), out int order) ? order : 0).ToList();
 		}
 
 		static void StartOnce(MonoBehaviour b)

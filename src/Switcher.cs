@@ -13,7 +13,7 @@ public class Switcher : MonoBehaviour
 	/// Ragdoll mode shows the ragdoll panel and starts the four tweens on its score panel; every
 	/// other mode shows the normal panel.
 	/// </summary>
-	void OnEnabled ()
+	void OnEnable ()
 	{
 
 

@@ -27,6 +27,28 @@ namespace Tests
 		static void Near(Vector3 a, Vector3 b) { Assert.True((a - b).magnitude < 0.01f, a + " is not " + b); }
 
 		[Fact]
+		public void SwitcherShowsThePanelOfTheMode()
+		{
+			Scene();
+			Switcher Panels(GameObject score)
+			{
+				var s = Engine.Make<Switcher>();
+				s.RagdollScorePanel = score;
+				Wired(s).NormalPanel.SetActive(false);
+				s.RagdollPanel.SetActive(false);
+				return s.Wake();
+			}
+			var normal = Panels(null);
+			Assert.True(normal.NormalPanel.activeSelf && !normal.RagdollPanel.activeSelf);
+			GAME_CONTROLLER.GameMode = "Ragdoll";
+			var score = new GameObject("score", typeof(TweenAlpha), typeof(TweenPosition), typeof(TweenRotation), typeof(TweenScale));
+			foreach (UITweener t in score.GetComponents<UITweener>()) t.enabled = false;
+			var ragdoll = Panels(score);
+			Assert.True(ragdoll.RagdollPanel.activeSelf && !ragdoll.NormalPanel.activeSelf);
+			Assert.All(score.GetComponents<UITweener>(), t => Assert.True(t.enabled));
+		}
+
+		[Fact]
 		public void RotatorTurnsAndShiftsAFlippedBlock()
 		{
 			Scene(7);

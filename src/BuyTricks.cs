@@ -18,6 +18,10 @@ public class BuyTricks : MonoBehaviour
     void Start()
     {
         number = int.Parse(gameObject.name); 
+        if (PlayerPrefsHelper.GetInt("trick"+number+"enabled", 0) != 1)
+        {
+            praise = int.Parse(gameObject.GetComponentInChildren<UILabel>().text);
+        }
     }
     void FixedUpdate()
     {
@@ -94,7 +98,6 @@ public class BuyTricks : MonoBehaviour
         if (PlayerPrefsHelper.GetInt("trick"+number+"enabled", 0) != 1)
         {
             
-            // praise is never assigned here, so it keeps its default unless set elsewhere.
             if (PlayerPrefsHelper.GetInt("PayScores", 0) >= praise)
             {
                 SoundPlayer.Instance.Play("menu_buy", 1);

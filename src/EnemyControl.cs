@@ -23,4 +23,11 @@ public class EnemyControl : MonoBehaviour
     {
         dist = transform.position.z - startZ;
     }
+
+    /// <summary>The rival scores at each trick zone it passes, at the hero's rate.</summary>
+    void OnTriggerEnter(Collider other)
+    {
+        if (other.GetComponent<Timefortrick>() || other.GetComponent<TimeForTrickTrain>())
+            Scores += NewBehaviourScript.bonusScore;
+    }
 }

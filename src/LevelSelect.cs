@@ -30,6 +30,7 @@ public class LevelSelect : MonoBehaviour
     public void Play_EnergyCheck()
     {
         PlayerPrefsHelper.SetString("GameMode", GameMode);
+        PlayerPrefsHelper.SetInt("Heroes", heroRunners);
         SceneManager.LoadScene(PlayerPrefsHelper.GetString("Map", ""));
     }
 }

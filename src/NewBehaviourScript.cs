@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The runner hero: its animator, lane and score, shared through statics.
@@ -38,6 +39,8 @@ public class NewBehaviourScript : MonoBehaviour
     public bool mobL;
     public bool mobR;
 
+    private float startZ;
+
     void Awake()
     {
         instance = this;
@@ -48,10 +51,12 @@ public class NewBehaviourScript : MonoBehaviour
         oldScores = PlayerPrefsHelper.GetInt("Record", 0);
         phraseCount = 0;
         coefficient = 1;
+        Timefortrick.coefficient = 1;
         action = false;
         roofJump = false;
         level = transform.position.y;
         way = transform.position.x <= -1 ? 1 : (transform.position.x >= 1 ? 3 : 2);
+        startZ = transform.position.z;
 
         ButtonMode = PlayerPrefsHelper.GetInt("Control", 0) != 0;
     }
@@ -59,11 +64,53 @@ public class NewBehaviourScript : MonoBehaviour
     void OnEnable()
     {
         Timefortrick.ScoreChange += new Timefortrick.ScoreUpEvent(CountPhrase);
+        TimeForTrickTrain.ScoreChange += new TimeForTrickTrain.ScoreUpEvent(TrainTrick);
+        Collisions.HeroFall += new Collisions.HeroFallEvent(SaveRecords);
+        fall_level_2.HeroFall += new fall_level_2.HeroFallEvent(SaveRecords);
     }
 
     void OnDisable()
     {
         Timefortrick.ScoreChange -= new Timefortrick.ScoreUpEvent(CountPhrase);
+        TimeForTrickTrain.ScoreChange -= new TimeForTrickTrain.ScoreUpEvent(TrainTrick);
+        Collisions.HeroFall -= new Collisions.HeroFallEvent(SaveRecords);
+        fall_level_2.HeroFall -= new fall_level_2.HeroFallEvent(SaveRecords);
+    }
+
+    /// <summary>
+    /// Applies each move the action triggers asked for once: left/right go one lane over (lanes at
+    /// x -2, 0, 2), up jumps, down slides.
+    /// </summary>
+    void Update()
+    {
+        if (mobL || mobR)
+        {
+            way = Mathf.Clamp(way + (mobL ? -1 : 1), 1, 3);
+            transform.position = new Vector3((way - 2) * 2f, transform.position.y, transform.position.z);
+            mobL = mobR = false;
+            if (StrafeChanged != null) StrafeChanged();
+        }
+        if (mobU) { animator.Play("Jump"); mobU = false; }
+        if (mobD) { animator.Play("Slide"); mobD = false; }
+    }
+
+    /// <summary>A train trick scores as a street trick does (Timefortrick.ScoreUp).</summary>
+    void TrainTrick()
+    {
+        CountPhrase();
+        Scores += (int)(bonusScore * Timefortrick.coefficient);
+        GameObject label = GameObject.FindGameObjectWithTag("ScorePlayer");
+        if (label) label.GetComponent<Text>().text = "" + Scores;
+    }
+
+    /// <summary>The run ends: a better score and distance are stored.</summary>
+    void SaveRecords(int deathCount)
+    {
+        int distance = (int)(transform.position.z - startZ);
+        string heroRecord = "Heroes" + PlayerPrefsHelper.GetInt("Heroes", 0) + "Record";
+        if (Scores > PlayerPrefsHelper.GetInt("Record", 0)) PlayerPrefsHelper.SetInt("Record", Scores);
+        if (distance > PlayerPrefsHelper.GetInt("Distance", 0)) PlayerPrefsHelper.SetInt("Distance", distance);
+        if (distance > PlayerPrefsHelper.GetInt(heroRecord, 0)) PlayerPrefsHelper.SetInt(heroRecord, distance);
     }
 
     void CountPhrase()

@@ -158,6 +158,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TrainTricksScoreForTheHeroAndTrickZonesForTheRival()
+		{
+			var r = Runner("Runners");
+			var enemy = GameObject.Find("enemy").AddComponent<BoxCollider>();
+			Zone<TimeForTrickTrain>("train", 10).Wake();
+			Zone<Timefortrick>("trick", 20).Wake();
+			Host.Frames(1);
+			NewBehaviourScript.Scores = 42;
+			Timefortrick.coefficient = 1.5f;
+			MoveTo(r.hero, 10);
+			Assert.Equal(57, NewBehaviourScript.Scores);
+			Assert.Equal("57", r.label.text);
+			Assert.Equal(1, NewBehaviourScript.phraseCount);
+
+			MoveTo(enemy, 10);
+			MoveTo(enemy, 20);
+			Assert.Equal(20, EnemyControl.Scores);
+		}
+
+		[Fact]
 		public void TimerPulsesWhileTheHeroIsBehind()
 		{
 			Runner("Story");
@@ -213,17 +233,17 @@ namespace Tests
 			Engine.Make<LevelSelect>("LevelSelect").Wake();
 			var shoes = Item<BuyShoes>("2", "50");
 			var costume = Item<BuyCostume>("3", "40");
-			var trick = Item<BuyTricks>("2", "0");
+			var trick = Item<BuyTricks>("2", "30");
 			Host.Frames(1);
-			PlayerPrefs.SetInt("PayScores", 30);
-			shoes.Buy();
+			PlayerPrefs.SetInt("PayScores", 20);
+			shoes.Buy(); trick.Buy();
 			Assert.Equal("menu_buy_fail", Heard(r.sound));
-			Assert.Equal(0, PlayerPrefs.GetInt("boot2enabled"));
+			Assert.Equal(0, PlayerPrefs.GetInt("boot2enabled") + PlayerPrefs.GetInt("trick2enabled"));
 
 			PlayerPrefs.SetInt("PayScores", 120);
 			shoes.Buy(); costume.Buy(); trick.Buy();
 			Host.Frames(1);
-			Assert.Equal(30, PlayerPrefs.GetInt("PayScores"));
+			Assert.Equal(0, PlayerPrefs.GetInt("PayScores"));
 			Assert.Equal(2f, PlayerPrefs.GetFloat("Shoes_Class"));
 			Assert.Equal(3, PlayerPrefs.GetInt("Costume"));
 			Assert.Equal(1f, PlayerPrefs.GetFloat("Select"));
@@ -349,8 +369,10 @@ namespace Tests
 
 			shut.SelectLevel();
 			Assert.Equal("menu_level_locked", Heard(r.sound));
+			LevelSelect.heroRunners = 3;
 			open.SelectLevel();
 			Host.Frames(1);
+			Assert.Equal(3, PlayerPrefs.GetInt("Heroes"));
 			Assert.Equal(2, PlayerPrefs.GetInt("Level"));
 			Assert.Equal(1, PlayerPrefs.GetInt("GameType"));
 			Assert.Equal("game_Train", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -477,6 +499,27 @@ namespace Tests
 		}
 
 		[Fact]
+		public void DeathStoresOnlyABetterScoreAndDistanceForTheChosenHero()
+		{
+			var r = Runner("Runners");
+			PlayerPrefs.SetInt("Record", 60);
+			PlayerPrefs.SetInt("Distance", 50);
+			PlayerPrefs.SetInt("Heroes", 2);
+			PlayerPrefs.SetInt("Heroes2Record", 30);
+			Zone<fall_level_2>("drop", 40).Wake();
+			Zone<Collisions>("wall", 70).Wake();
+			Host.Frames(1);
+			NewBehaviourScript.Scores = 50;
+			MoveTo(r.hero, 40);
+			Assert.Equal(new[] { 60, 50, 40 }, new[] { PlayerPrefs.GetInt("Record"), PlayerPrefs.GetInt("Distance"), PlayerPrefs.GetInt("Heroes2Record") });
+
+			CollideControl.death = false;
+			NewBehaviourScript.Scores = 80;
+			MoveTo(r.hero, 70);
+			Assert.Equal(new[] { 80, 70, 70 }, new[] { PlayerPrefs.GetInt("Record"), PlayerPrefs.GetInt("Distance"), PlayerPrefs.GetInt("Heroes2Record") });
+		}
+
+		[Fact]
 		public void RecordsTableSortsRowsByScoreAndNumbersThem()
 		{
 			Engine.Fresh();
@@ -581,20 +624,50 @@ namespace Tests
 		}
 
 		[Fact]
-		public void SwipeTriggerSetsTheHerosFlag()
+		public void SwipesMoveTheHeroALaneOrJumpOrSlideAndBlocksWarnOfAClosedLane()
 		{
-			Engine.Fresh();
-			var hero = Engine.Make<NewBehaviourScript>("hero");
-			hero.tag = "PlayerAnimator";
-			hero.gameObject.AddComponent<BoxCollider>();
-			hero.Wake();
-			var swipe = Zone<action>("left", 10);
-			swipe.Left = true;
-			swipe.Wake();
+			var r = Runner("Story");
+			PlayerPrefs.SetFloat("Select", 0.5f);
+			r.hero.tag = "PlayerAnimator";
+			r.hero.gameObject.AddComponent<BoxCollider>();
+			foreach (var (move, x, z) in new[] { ("Right", 0, 10), ("Right", 2, 15), ("Left", 2, 30), ("Up", 0, 45), ("Down", 0, 50) })
+			{
+				var swipe = Zone<action>(move, z);
+				swipe.transform.position = new Vector3(x, 0, z);
+				typeof(action).GetField(move).SetValue(swipe, true);
+				swipe.Wake();
+			}
+			var heard = new System.Collections.Generic.List<string>();
+			DestroyBlock.WarningEvent street = w => heard.Add("street " + w);
+			DestroyTrainBlock.WarningEvent train = w => heard.Add("train " + w);
+			DestroyBlock.WarningChanged += street;
+			DestroyTrainBlock.WarningChanged += train;
+			var block = New<DestroyBlock>("block");
+			block.jumpAble = new float[] { 0, 0, 1 };
+			block.transform.position = new Vector3(0, 0, 40);
+			var train2 = New<DestroyTrainBlock>("train");
+			train2.jumpAble = new float[] { 1, 0, 0 };
+			train2.transform.position = new Vector3(0, 0, 40);
 			Host.Frames(1);
-			MoveTo(hero, 10);
-			Assert.True(hero.mobL);
-			Assert.False(hero.mobU || hero.mobD || hero.mobR);
+
+			MoveTo(r.hero, 10);
+			MoveTo(r.hero, 15);
+			Assert.Equal(3, NewBehaviourScript.way);
+			Assert.Equal(2f, r.hero.transform.position.x);
+			Assert.False(r.hero.mobR);
+			Assert.Empty(heard);
+			MoveTo(r.hero, 25);
+			Assert.Equal(new[] { "street True", "train False" }, heard);
+			MoveTo(r.hero, 30);
+			Assert.Equal(2, NewBehaviourScript.way);
+			Assert.Equal(new[] { "street True", "train False", "street False", "train False" }, heard);
+
+			MoveTo(r.hero, 45);
+			Assert.True(NewBehaviourScript.animator.GetCurrentAnimatorStateInfo(0).IsName("Jump"));
+			MoveTo(r.hero, 50);
+			Assert.True(NewBehaviourScript.animator.GetCurrentAnimatorStateInfo(0).IsName("Slide"));
+			DestroyBlock.WarningChanged -= street;
+			DestroyTrainBlock.WarningChanged -= train;
 		}
 
 		[Fact]

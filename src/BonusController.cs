@@ -47,12 +47,6 @@ public class BonusController : MonoBehaviour
                 Destroy(gameObject);
 
         instance = this;
-        bonusPart = bonusStart;
-        bonusFull = bonusStart;
-        bonusIndicator.fillAmount = 0;
-
-        ShowBonus();
-
         if (CustomeBalance.instance)
         {
             bonusStart = CustomeBalance.ComboXStart;
@@ -61,6 +55,12 @@ public class BonusController : MonoBehaviour
             isbonusForCoints = CustomeBalance.ComboForCoins;
             isbonusForScore = CustomeBalance.ComboForScore;
         }
+
+        bonusPart = bonusStart;
+        bonusFull = bonusStart;
+        bonusIndicator.fillAmount = 0;
+
+        ShowBonus();
     }
 
     void Start()

@@ -84,7 +84,8 @@ public class BonusControllerFR : MonoBehaviour
         // disables every later red-effect branch.
         if(FREERUN_GAME.instance != null && FREERUN_GAME.instance.gameMode != FREERUN_GAME.FRGameMode.CheckpointsForOneCombo) // 3 - CheckpointsForOneCombo
         {
-            redBack.gameObject.SetActive(false);
+            if (redBack != null)
+                redBack.gameObject.SetActive(false);
             redBack = null;
         }
     }

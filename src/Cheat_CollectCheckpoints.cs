@@ -39,8 +39,10 @@ public class Cheat_CollectCheckpoints : MonoBehaviour
 
 	public void OnCollectChecpointClick()
 	{
-		// Skips once all are collected or the current checkpoint was destroyed.
-		if(counter < Checkpoints.Count && Checkpoints[counter])
+		// Passes over checkpoints already destroyed, and does nothing once all are collected.
+		while(counter < Checkpoints.Count && !Checkpoints[counter])
+			counter++;
+		if(counter < Checkpoints.Count)
 		{
 			Checkpoints[counter].CollectCheckpoint();
 			counter++;

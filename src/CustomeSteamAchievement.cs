@@ -181,10 +181,11 @@ public class CustomeSteamAchievement : MonoBehaviour {
         unlockedCharactersCount = 0;
         Debug.Log("SteamAchievement: SceneManager_activeSceneChanged: " + arg0.buildIndex + " -> " + arg1.buildIndex);
 
-        int sceneLoading = SceneManager.GetSceneByName("loading").buildIndex;
-        int sceneGame = SceneManager.GetSceneByName("FREERUN_GAME").buildIndex;
-        int sceneHangar = SceneManager.GetSceneByName("hangar_location").buildIndex;
-        int sceneMenu = SceneManager.GetSceneByName("menu_desktop").buildIndex;
+        // Build indices from the build settings: the scene left behind is already unloaded.
+        int sceneLoading = SceneUtility.GetBuildIndexByScenePath("loading");
+        int sceneGame = SceneUtility.GetBuildIndexByScenePath("FREERUN_GAME");
+        int sceneHangar = SceneUtility.GetBuildIndexByScenePath("hangar_location");
+        int sceneMenu = SceneUtility.GetBuildIndexByScenePath("menu_desktop");
 
         // Hooks are attached on arriving at game, hangar or menu and detached when the loading
         // scene appears; transitions that skip the loading scene never detach.
@@ -291,9 +292,9 @@ public class CustomeSteamAchievement : MonoBehaviour {
 
         if (action == ActionEvents.Actions.JumpDown) {
             Debug.Log("SteamAchievement: SpeedY = " + animator.GetFloat("SpeedY"));
-            // Unlocks when the landing speed is within 80% of the death threshold, e.g. death
-            // velocity 20 means SpeedY above -16.
-            if (animator.GetFloat("SpeedY") > -(deathVelocity - deathVelocity * 0.2f)) {
+            // Unlocks when the landing speed is past 80% of the death threshold, e.g. death
+            // velocity 20 means SpeedY below -16.
+            if (animator.GetFloat("SpeedY") < -(deathVelocity - deathVelocity * 0.2f)) {
                 MySteamAchievement.UnlockAchievement("almost_died");
             }
         }
@@ -345,9 +346,9 @@ public class CustomeSteamAchievement : MonoBehaviour {
         PlayerPrefsHelper.SetInt("UsableCharacterIndex", newIndex);
 
         UsableCharacterCount = 1;//save default
-        // Stored total starts at 1 for the new pick, and SavePreferences later adds the session
-        // count on top of it.
-        PlayerPrefsHelper.SetInt("Achievement_UsableCharacterCount", 1);
+        // Stored total starts at 0 for the new pick, and SavePreferences later adds the session
+        // count, this pick included, on top of it.
+        PlayerPrefsHelper.SetInt("Achievement_UsableCharacterCount", 0);
     }
 
     private void CharacterChoose_OpenCharacter() {

@@ -926,7 +926,8 @@ public class FREERUN_GAME : MonoBehaviour
     {
         if (gameMode == FRGameMode.ForScores)
         {
-            if (PlayerPrefsHelper.GetFloat("FR_ScoreGlobal") >= PlayerPrefsHelper.GetInt("FR_ScoresMode_ScoresForWin"))
+            // Tricks landed in the second before the win screen win nothing more.
+            if (!IsInvoking("Win") && PlayerPrefsHelper.GetFloat("FR_ScoreGlobal") >= PlayerPrefsHelper.GetInt("FR_ScoresMode_ScoresForWin"))
             {
                 ActiveWin();
                 // The round index goes up only on a win, so the next start of this mode on this
@@ -1199,7 +1200,7 @@ public class FREERUN_GAME : MonoBehaviour
         {
             scoreTempText.color = new Color32(252, 210, 0, 255);
         }
-        scoreTempText.text = "+" + ((int)Mathf.Round(scoreTemp * factor)).ToString();
+        scoreTempText.text = "+" + ((int)(scoreTemp * factor)).ToString();
         scoreTempAlpha.enabled = true;
         scoreTempAlpha.ResetToBeginning();
         if (gameMode == FRGameMode.ForScores)
@@ -1716,9 +1717,13 @@ public class FREERUN_GAME : MonoBehaviour
         int loc = PlayerPrefsHelper.GetInt("ChosenLocation");
         int mode = PlayerPrefsHelper.GetInt("ChosenMode");
         
-        // The best time is overwritten with the length of this run, measured from Start, on every
-        // win.
-        PlayerPrefsHelper.SetInt("BestTime_" + loc + "_" + mode, (int)(DateTime.Now - timeStart).TotalSeconds);
+        int time = (int)(DateTime.Now - timeStart).TotalSeconds;
+        int bestTime = PlayerPrefsHelper.GetInt("BestTime_" + loc + "_" + mode);
+
+        // The length of this run, measured from Start, is saved when it beats the best time (0: no
+        // win yet).
+        if (bestTime == 0 || time < bestTime)
+            PlayerPrefsHelper.SetInt("BestTime_" + loc + "_" + mode, time);
     }
 
     public delegate void NormalCameraEvent();

@@ -724,9 +724,8 @@ public class FREERUN_TUTOR : MonoBehaviour
 			scoreTempText.color = Color.green;
 		}
 
-		// Shows the rounded value, while the saved total adds the truncated one. With scoreTemp 10
-		// and factor 1.25 the text shows "+13" but the total grows by 12.
-		scoreTempText.text = "+" + ((int)Mathf.Round(scoreTemp * factor)).ToString();
+		// Shows the truncated value the saved total adds: with scoreTemp 10 and factor 1.25, "+12".
+		scoreTempText.text = "+" + ((int)(scoreTemp * factor)).ToString();
 		(scoreTempAlpha).enabled = true;
 		scoreTempAlpha.ResetToBeginning();
 
@@ -995,6 +994,8 @@ public class FREERUN_TUTOR : MonoBehaviour
 		// restarts the hint cycle, but only during state 3.
 		if (currentTutorState != 3)
 			return;
+		// A pending call is dropped, so a restart runs one chain only.
+		CancelInvoke("NextRotateText");
 		if (PlayerPrefsHelper.GetInt("ControlOption", 0) != 2)
 		{
 			for (int i = 0; i < rotateText.Length; i++)
@@ -1027,6 +1028,7 @@ public class FREERUN_TUTOR : MonoBehaviour
 		// Works like NextRotateText, but for the whole walking part, states 4 to 12.
 		if (currentTutorState < 4 || currentTutorState > 12)
 			return;
+		CancelInvoke("NextActionText");
 
 		if (PlayerPrefsHelper.GetInt("ControlOption", 0) != 2)
 		{

@@ -158,9 +158,10 @@ public class GlobalControllerFR : MonoBehaviour
 				case GlobalControllerFRState.Waiting:
 					ChangeCursorVisible(true);
 
-					// If entered from Pause, this caches 0, and a later Normal restores a frozen
-					// game.
-					cachedTimeScale = UnityEngine.Time.timeScale;
+					// Entered from Pause, timeScale is already 0: the scale Pause saved stays, for
+					// a later Normal to restore.
+					if (_oldState != GlobalControllerFRState.Pause)
+						cachedTimeScale = UnityEngine.Time.timeScale;
 					UnityEngine.Time.timeScale = 0f;
 				
 					if (_oldState == GlobalControllerFRState.Pause)
@@ -857,7 +858,8 @@ public class GlobalControllerFR : MonoBehaviour
 
 	public void OpenURLWindow(int i)
 	{
-		Invoke("_OpenURLWindow", 0.5f);
+		// Half a second of real time under the prompt's time scale.
+		Invoke("_OpenURLWindow", 0.5f * Time.timeScale);
 		// Turns on the first i stars; i above rateUsStars.Length throws an
 		// IndexOutOfRangeException.
 		for(int j = 1; j < i + 1; j++)
@@ -884,6 +886,10 @@ public class GlobalControllerFR : MonoBehaviour
 		PlayerPrefsHelper.SetInt("RateUs", 1);
 		
 		Application.OpenURL(marketUrl);
+
+		CloseRateUsCheck();
+
+		Time.timeScale = 1;
 		
 		if((bool)rateUsWindow)
 		{
@@ -905,11 +911,11 @@ public class GlobalControllerFR : MonoBehaviour
 
 	public void NoLongerOpenRateUs(int i)
 	{
-		// With a rating above 0, the window closes after 0.5 s, scaled by the 0.01 time scale, so
-		// about 50 s of real time. A rating of 0 closes at once.
+		// With a rating above 0, the window closes after half a second of real time under the
+		// prompt's time scale. A rating of 0 closes at once.
 		if(i > 0)
 		{
-			Invoke("CloseRateUs", 0.5f);
+			Invoke("CloseRateUs", 0.5f * Time.timeScale);
 			for(int j = 1; j < i + 1; j++)
 			{
 				rateUsStars[j - 1].enabled = true;

@@ -75,19 +75,19 @@ public class LabelPriceCanvas : MonoBehaviour
             if (Application.internetReachability != NetworkReachability.NotReachable)
             {
                 noNet.SetActive(false);
-                price.gameObject.SetActive(true);
+                price.enabled = true;
                 price.text = UnityIAPShop.Instance.GetNonConsumableData(iapNumber).metadata.localizedPriceString;
             }
             else
             {
                 noNet.SetActive(true);
-                price.gameObject.SetActive(false);
+                price.enabled = false;
             }
         }
         else
         {
             noNet.SetActive(true);
-            price.gameObject.SetActive(false);
+            price.enabled = false;
         }
     }
 }

@@ -50,7 +50,7 @@ public class PointForWin_ModeCombo : MonoBehaviour {
 		}
 		// Only blue particles are stopped on hit, since the red point is inactive while the point
 		// is active.
-		particle = bluePoint.GetComponentsInChildren<ParticleSystem> ();
+		particle = bluePoint.GetComponentsInChildren<ParticleSystem> (true);
 
     }
 

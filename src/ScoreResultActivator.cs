@@ -98,7 +98,9 @@ public class ScoreResultActivator : MonoBehaviour
 	
 	public void Ok()
 	{
-		PlayerPrefsHelper.SetString("YourName", playerName.text);
+		// An empty name is not saved, so the prompt comes back.
+		if(playerName.text != string.Empty)
+			PlayerPrefsHelper.SetString("YourName", playerName.text);
 		recordPanel.SetActive(false);
 		SoundPlayer.Instance.Play("click", 1f);
 	}

@@ -20,19 +20,20 @@ public class SecondsSpent : MonoBehaviour
 			if(!PlayerPrefs.HasKey("HourInitialized"))
 			{
 				startDate = System.DateTime.Now;
-				PlayerPrefs.SetString("HourInitialized", startDate.ToString());
+				PlayerPrefs.SetString("HourInitialized", startDate.ToString("o"));
 				secWritten = true;
 			}
 			else
 			{
-				// Parsed with the current culture, the same one used when it was saved.
-				startDate = System.Convert.ToDateTime(PlayerPrefs.GetString("HourInitialized"));
+				// Saved in the round-trip format, read the same in any culture.
+				startDate = System.Convert.ToDateTime(PlayerPrefs.GetString("HourInitialized"), System.Globalization.CultureInfo.InvariantCulture);
+				secWritten = true;
 			}
 		}
 		else
 		{
 			startDate = System.DateTime.Now;
-			PlayerPrefs.SetString("HourInitialized", startDate.ToString());
+			PlayerPrefs.SetString("HourInitialized", startDate.ToString("o"));
 			secWritten = true;
 		}
 	}

@@ -449,7 +449,10 @@ public class SettingsPanelFR : MonoBehaviour
         else
         {
             currentFPS = 0;
-            ObjectFPS.SetActive(false);
+            if (ObjectFPS != null)
+            {
+                ObjectFPS.SetActive(false);
+            }
             PlayerPrefsHelper.SetInt("CheatMode", 0);
             if (cheatButton)
             {

@@ -605,6 +605,7 @@ namespace Tests
 			animator.AddStateBehaviour("Trick", new ActionEvents { action = ActionEvents.Actions.JumpTrick0 });
 			animator.AddStateBehaviour("Jump", new ActionEvents { action = ActionEvents.Actions.Jump });
 			animator.AddStateBehaviour("Slide", new ActionEvents { action = ActionEvents.Actions.Slide });
+			animator.AddStateBehaviour("JumpDown", new ActionEvents { action = ActionEvents.Actions.JumpDown });
 			return body;
 		}
 
@@ -614,7 +615,8 @@ namespace Tests
 		public void AchievementsCountMovesAndSave()
 		{
 			ThirdPersonCharacter body = null;
-			var steam = Achievements(() => body = Runner(12));
+			float height = 12;
+			var steam = Achievements(() => body = Runner(height));
 			Host.LoadScene("FREERUN_GAME");
 			Host.Seconds(3);
 			Assert.Equal(new[] { "leap_of_faith" }, steam.Unlocked);
@@ -625,9 +627,20 @@ namespace Tests
 			Act(body, "Slide");
 			Assert.Contains("kangaroo", steam.Unlocked);
 			Assert.Contains("torn_pants", steam.Unlocked);
+			// A soft landing is no near death. Back through the loading scene, a landing close to the
+			// death speed is, and a move still counts once.
+			Act(body, "JumpDown");
+			Assert.DoesNotContain("almost_died", steam.Unlocked);
+			height = 15;
+			Host.LoadScene("loading");
+			Host.LoadScene("FREERUN_GAME");
+			Host.Seconds(3);
+			Act(body, "JumpDown");
+			Assert.Contains("almost_died", steam.Unlocked);
+			Act(body, "Slide");
 			Host.Broadcast("OnApplicationQuit");
 			Assert.Equal(2, PlayerPrefsHelper.GetInt("Achievement_JumpCount"));
-			Assert.Equal(1, PlayerPrefsHelper.GetInt("Achievement_SlideCount"));
+			Assert.Equal(2, PlayerPrefsHelper.GetInt("Achievement_SlideCount"));
 		}
 
 		[Fact]

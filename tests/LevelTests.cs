@@ -185,6 +185,12 @@ namespace Tests
 			Assert.True(UI("PausePanel").activeSelf);
 			Click(UI("PausePanel/Resume"));
 			Assert.Equal(1f, Time.timeScale);
+			// Waiting entered while paused resumes into running time.
+			Press(KeyCode.Escape);
+			GlobalControllerFR.Instance.OnWaiting();
+			Press(KeyCode.Escape);
+			Assert.Equal(State.Normal, Now);
+			Assert.Equal(1f, Time.timeScale);
 
 			Press(KeyCode.Escape);
 			Click(UI("PausePanel/Restart"));
@@ -225,8 +231,12 @@ namespace Tests
 			Run(6, tricks: true);
 			Assert.Equal(50f * (1 + 2 + 3 + 4 + 5 + 6), Score);
 			Assert.Equal(1, PlayerPrefs.GetInt("FR_ScoresMode_Loc_0_Round"));
+			// A trick in the second before the win screen wins no second round.
+			Press(KeyCode.Space);
+			Assert.True(Score > 50f * (1 + 2 + 3 + 4 + 5 + 6));
 			Host.Seconds(1);
 			Assert.Equal(State.Win, Now);
+			Assert.Equal(1, PlayerPrefs.GetInt("FR_ScoresMode_Loc_0_Round"));
 
 			int time = CustomeBalance.TimeLevel_ForScores;
 			CustomeBalance.TimeLevel_ForScores = 3;
@@ -361,11 +371,18 @@ namespace Tests
 			Assert.Equal(State.Win, Now);
 			Assert.True(UI("RateUs").activeSelf);
 			Click(UI("RateUs/Star5"));
-			Host.Seconds(1.1f);
+			Host.Seconds(0.6f);
 			Click(UI("RateUs/GoToStore"));
 			Assert.Equal(1, PlayerPrefs.GetInt("RateUs"));
 			Assert.Equal(GlobalControllerFR.Instance.URLIos, Application.openedUrls[Application.openedUrls.Count - 1]);
 			Assert.False(UI("RateUs").activeSelf);
+			Assert.Equal(1f, Time.timeScale);
+			// Under the prompt's own time scale, a rating closes it after half a second too.
+			GlobalControllerFR.Instance.OpenRateUsWindow();
+			GlobalControllerFR.Instance.NoLongerOpenRateUs(5);
+			Host.Seconds(0.6f);
+			Assert.False(UI("RateUs").activeSelf);
+			Assert.Equal(1f, Time.timeScale);
 
 			GlobalControllerFR.Instance.OpenRateUsWindow();
 			Click(UI("RateUs/Later"));

@@ -244,9 +244,14 @@ namespace Tests
 			Application.internetReachability = NetworkReachability.NotReachable;
 			Host.Frames(1);
 			Assert.True(priceCanvas.noNet.activeSelf);
-			Assert.False(priceCanvas.gameObject.activeSelf);
+			Assert.False(priceCanvas.GetComponent<Text>().enabled);
 			Assert.True(ngui.noNet.enabled);
 			Assert.False(label.enabled);
+			// Back online, the price is shown again.
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			Host.Frames(1);
+			Assert.False(priceCanvas.noNet.activeSelf);
+			Assert.True(priceCanvas.GetComponent<Text>().enabled);
 		}
 
 		// Job 4: the ad-free period bought with rewarded videos.

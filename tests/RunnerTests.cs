@@ -129,6 +129,20 @@ namespace Tests
 			Assert.Equal(30, NewBehaviourScript.Scores);
 			MoveTo(r.hero, 30);
 			Assert.Equal("x1", combo.bonusText.text);
+
+			// With the balance at hand, its combo start is the start from the first frame.
+			float start = CustomeBalance.ComboXStart;
+			CustomeBalance.ComboXStart = 2;
+			try
+			{
+				Engine.Make<CustomeBalance>().Wake();
+				var balanced = Wired(Engine.Make<BonusController>("balanced"));
+				balanced.bonusStart = 1;
+				balanced.Wake();
+				Assert.Equal("x2", balanced.bonusText.text);
+				Assert.Equal(2, Timefortrick.coefficient);
+			}
+			finally { CustomeBalance.ComboXStart = start; }
 		}
 
 		[Fact]

@@ -149,13 +149,18 @@ namespace UnityEngine.SceneManagement
 		internal static Scene active;
 		public static event UnityEngine.Events.UnityAction<Scene, Scene> activeSceneChanged;
 		public static Scene GetActiveScene() { return active; }
-		public static Scene GetSceneByName(string name) { return Host.HasScene(name) ? new Scene(name, Host.SceneIndex(name)) : new Scene(null, -1); }
 		public static void LoadScene(string name) { Host.RequestScene(name); }
 		public static void LoadScene(int index) { Host.RequestScene(Host.SceneName(index)); }
 		internal static void RaiseLoaded(Scene previous)
 		{
 			activeSceneChanged?.Invoke(previous, active);
 		}
+	}
+
+	public static class SceneUtility
+	{
+		// A scene of the build settings, by its path or its name; -1 when it isn't there.
+		public static int GetBuildIndexByScenePath(string scenePath) { return Host.SceneIndex(System.IO.Path.GetFileNameWithoutExtension(scenePath)); }
 	}
 }
 

@@ -19,11 +19,13 @@ public class Arrows : MonoBehaviour
     /// Half-screen sizes make the screen centre the origin, matching a pointer anchored at the
     /// canvas centre.
     /// </summary>
-    private float screenW = Screen.width / 2f;
-    private float screenH = Screen.height / 2f;
+    private float screenW;
+    private float screenH;
 
     private void Start()
     {
+        screenW = Screen.width / 2f;
+        screenH = Screen.height / 2f;
         sqrScreenW = screenW * screenW;
         sqrScreenH = screenH * screenH;
     }

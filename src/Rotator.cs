@@ -30,7 +30,7 @@ public class Rotator : MonoBehaviour {
 		}
 		
 		transform.position = temp2;
-		// Rotate adds the current angles again, so the result is not a plain set.
-		transform.Rotate(temp);
+		// The angles are set, not added, so only a flip changes the facing.
+		transform.eulerAngles = temp;
 	}
 }

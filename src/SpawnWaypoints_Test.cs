@@ -84,6 +84,7 @@ public class SpawnWaypoints_Test : MonoBehaviour
             // Offsets the last position by (1,1,1), a squared distance of 3, which passes the
             // over-2 check so a waypoint spawns now.
             lastSpawnedWayPointPosition = playerTransform.position + Vector3.one;
+            CancelInvoke("SpawnNewWayPoint");
             SpawnNewWayPoint();
             Debug.LogError("isClimber = " + Bank.instance.PlayerAnimator.GetCurrentAnimatorStateInfo(0).IsName("Climber"));
         }

@@ -98,7 +98,7 @@ public class WayPoint : MonoBehaviour
     /// </summary>
     void NextWayPointCheck(Transform _transform)
     {
-        if (NextWayPoint[0] != null)
+        if (NextWayPoint.Length > 0 && NextWayPoint[0] != null)
         {
             if (NextWayPoint[0].CompareTag("Player"))
             {

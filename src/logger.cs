@@ -12,6 +12,11 @@ public class logger : MonoBehaviour
         Application.logMessageReceived += Application_logMessageReceived;
     }
 
+    void OnDestroy()
+    {
+        Application.logMessageReceived -= Application_logMessageReceived;
+    }
+
     void Application_logMessageReceived(string condition, string stackTrace, LogType type)
     {
         t.text += "[" + Time.realtimeSinceStartup + "]" + "[" + type.ToString() + "]: " + condition + "\n";

@@ -17,6 +17,6 @@ public class move : MonoBehaviour {
 	
 	void FixedUpdate (){
 		// Moves 0.1 units per physics step along forward, applied in local space by Translate.
-		_transform.Translate(_transform.forward*speed);
+		_transform.Translate(Vector3.forward*speed);
 	}
 }

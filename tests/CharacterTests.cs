@@ -283,15 +283,20 @@ namespace Tests
 			var animator = player.GetComponent<Animator>();
 			animator.AddStateBehaviour("Jump", new ActionEvents { action = ActionEvents.Actions.Jump });
 			animator.AddStateBehaviour("Climb", new StateEvent { startClimb = true });
+			animator.AddStateBehaviour("Jump", new StateEvent { startAction = true });
 			var capsule = player.GetComponent<CapsuleCollider>();
 			var body = player.GetComponent<Rigidbody>();
 			bool? climbing = null;
+			int started = 0;
 			ThirdPersonCharacter.ClimbInfoEvent onClimb = (id, c) => climbing = c;
+			StateEvent.ActionEvent onStart = a => started++;
 			ThirdPersonCharacter.ClimbInfoSender += onClimb;
+			StateEvent.ActionStart += onStart;
 			try
 			{
 				animator.Play("Jump");
 				Host.Seconds(1);
+				Assert.Equal(1, started);
 				Assert.Equal(1.2f, capsule.height, 2);
 				Assert.False(body.useGravity);
 				animator.Play("Climb.Up");
@@ -299,7 +304,7 @@ namespace Tests
 				Assert.True(climbing);
 				Assert.Equal(0.5f, capsule.center.z, 2);
 			}
-			finally { ThirdPersonCharacter.ClimbInfoSender -= onClimb; }
+			finally { ThirdPersonCharacter.ClimbInfoSender -= onClimb; StateEvent.ActionStart -= onStart; }
 		}
 
 		static CameraController CameraRig()
@@ -386,8 +391,12 @@ namespace Tests
 			Ground();
 			MainCamera(new Vector3(0, 2, -4), 0);
 			var player = Player(Vector3.zero).Wake();
+			var animator = player.GetComponent<Animator>();
+			animator.AddStateBehaviour("Climb", new StateEvent { startClimb = true });
+			animator.AddStateBehaviour("Run", new StateEvent { resetClimb = true });
 			var enemy = Enemy(new Vector3(0, 0, -20));
 			Engine.Make<Bank>("bank").Wake();
+			Point(new Vector3(50, 0, 0));
 			var holder = new GameObject("prefabs");
 			holder.SetActive(false);
 			var prefab = Point(Vector3.zero, next: new Transform[1]);
@@ -416,6 +425,13 @@ namespace Tests
 				Assert.Equal(spawned.GetRange(0, handed.Count), handed);
 				Assert.False(spawned[0]);
 				Assert.True(enemy.transform.position.z > 10);
+				// A short climb, over before the next timed drop.
+				Host.Seconds(0.5f);
+				animator.Play("Climb.Up");
+				animator.Play("Run");
+				int count = spawned.Count;
+				Host.Seconds(4);
+				Assert.InRange(spawned.Count - count, 3, 5);
 			}
 			finally
 			{

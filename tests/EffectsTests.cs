@@ -11,8 +11,8 @@ namespace Tests
 	// Issue 9, groups 7-8: one short check per script.
 	public class EffectsTests : IDisposable
 	{
-		// The death flag is static: the next test starts alive.
-		public void Dispose() { CollideControl.death = false; }
+		// The death flag and the screen are static: the next test starts alive, on the usual screen.
+		public void Dispose() { CollideControl.death = false; Screen.width = 1280; }
 
 		// Settings from the prefs, hero at z = 0.
 		static Transform Scene(int level = 0, int gameType = 0)
@@ -56,9 +56,13 @@ namespace Tests
 			block.transform.position = new Vector3(0, 0, 10);
 			block.Wake();
 			block.Rotated = 1;
+			var tilted = Engine.Make<Rotator>();
+			tilted.transform.rotation = Quaternion.Euler(10, 0, 0);
+			tilted.Wake().Rotated = 0;
 			Host.Frames(1);
 			Near(new Vector3(0, 0, 18), block.transform.position);
 			Near(Vector3.back, block.transform.forward);
+			Near(Quaternion.Euler(10, 0, 0) * Vector3.forward, tilted.transform.forward);
 		}
 
 		[Fact]
@@ -69,9 +73,13 @@ namespace Tests
 			fan.force = 90;
 			fan.Wake();
 			var car = Engine.Make<move>().Wake();
+			var turned = Engine.Make<move>();
+			turned.transform.rotation = Quaternion.Euler(0, 90, 0);
+			turned.Wake();
 			Host.Seconds(1);
 			Assert.InRange(Vector3.Angle(fan.transform.right, Vector3.up), 0f, 3f);
 			Assert.InRange(car.transform.position.z, 4.8f, 5.01f);
+			Assert.InRange(turned.transform.position.x, 4.8f, 5.01f);
 		}
 
 		[Fact]
@@ -169,7 +177,10 @@ namespace Tests
 		public void PointerSitsOnTheScreenEdgeTowardsAnOffScreenTarget()
 		{
 			Scene();
-			var arrows = Wired(Engine.Make<Arrows>()).Wake();
+			var arrows = Wired(Engine.Make<Arrows>());
+			// The screen's size is read at Start, not when the component is built.
+			Screen.width = 1920;
+			arrows.Wake();
 			arrows.m_Target.position = new Vector3(100, 0, 10);
 			Host.Frames(1);
 			Assert.Equal(Screen.width / 2f - 1, arrows.m_Pointer.anchoredPosition.x, 2);
@@ -229,6 +240,10 @@ namespace Tests
 			Debug.LogWarning("low fuel");
 			Assert.EndsWith("[Warning]: low fuel\n", text.text);
 			log.Clear();
+			Assert.Equal("", text.text);
+			UnityEngine.Object.Destroy(log.gameObject);
+			Host.Frames(1);
+			Debug.Log("after the scene");
 			Assert.Equal("", text.text);
 		}
 

@@ -74,9 +74,9 @@ public class ActivatorConstruction :MonoBehaviour{
     }
 	void FixedUpdate()
 	{
+        temp = _transformPositionZ - fol.position.z;
         if (!activated)
 		{
-            temp = _transformPositionZ - fol.position.z;
             if (temp > 0 && sound != null && temp < onDist) 
 			{
                 activated = true;

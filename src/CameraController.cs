@@ -161,6 +161,7 @@ public class CameraController : MonoBehaviour
     {
         SetStartValues();
         CountdownReset();
+        isDeathCameraMove = false;
         state = CameraState.Normal;
     }
 
@@ -171,7 +172,7 @@ public class CameraController : MonoBehaviour
         cameraCorrection.position = cameraEqualizer.position;
         cameraCorrection.forward = cameraEqualizer.forward;
         X = cameraCorrection.localEulerAngles.y;
-        Y = -cameraCorrection.localEulerAngles.x;
+        Y = -Mathf.DeltaAngle(0f, cameraCorrection.localEulerAngles.x);
         offsetTotal = offsetNormal;
         isMoving = true;
         isRotate = false;
@@ -220,7 +221,7 @@ public class CameraController : MonoBehaviour
         X = cameraCorrection.localEulerAngles.y;
         // Y holds the negated pitch, because RotationCamera writes -Y back as the x angle. Reading
         // it back the same way keeps the view from jumping.
-        Y = -cameraCorrection.localEulerAngles.x;
+        Y = -Mathf.DeltaAngle(0f, cameraCorrection.localEulerAngles.x);
         ChangeControlType();
     }
 
@@ -333,7 +334,7 @@ public class CameraController : MonoBehaviour
                         cameraCorrection.position = cameraEqualizer.position;
                         cameraCorrection.forward = cameraEqualizer.forward;
                         X = cameraCorrection.localEulerAngles.y;
-                        Y = -cameraCorrection.localEulerAngles.x;
+                        Y = -Mathf.DeltaAngle(0f, cameraCorrection.localEulerAngles.x);
                         state = CameraState.Rotation;
                         isRotate = true;
                         isMoving = false;
@@ -877,7 +878,7 @@ public class CameraController : MonoBehaviour
             thisTransform.position = cameraCorrection.position;
             thisTransform.forward = cameraCorrection.forward;
             X = cameraCorrection.localEulerAngles.y;
-            Y = -cameraCorrection.localEulerAngles.x;
+            Y = -Mathf.DeltaAngle(0f, cameraCorrection.localEulerAngles.x);
             return;
         }
         state = CameraState.LookAt;

@@ -835,7 +835,7 @@ public class GlobalControllerFR : MonoBehaviour
 		// prompt.
 		Time.timeScale = 0.01f;
 
-		if((bool)rateUsWindow)
+		if(rateUsWindow)
 		{
 			rateUsWindow.SetActive(true);
 		}
@@ -847,7 +847,7 @@ public class GlobalControllerFR : MonoBehaviour
 
 		Time.timeScale = 1;
 
-		if((bool)rateUsWindow)
+		if(rateUsWindow)
 		{
 			rateUsWindow.SetActive(false);
 		}
@@ -891,7 +891,7 @@ public class GlobalControllerFR : MonoBehaviour
 
 		Time.timeScale = 1;
 		
-		if((bool)rateUsWindow)
+		if(rateUsWindow)
 		{
 			rateUsWindow.SetActive(false);
 		}
@@ -903,7 +903,7 @@ public class GlobalControllerFR : MonoBehaviour
 
         Time.timeScale = 1;
 
-        if ((bool)rateUsWindow)
+        if (rateUsWindow)
 		{
 			rateUsWindow.SetActive(false);
 		}

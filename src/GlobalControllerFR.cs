@@ -245,14 +245,12 @@ public class GlobalControllerFR : MonoBehaviour
 	{
 		get
 		{
-			bool _ret = Application.platform == RuntimePlatform.WindowsEditor ||
+			return Application.platform == RuntimePlatform.WindowsEditor ||
 				Application.platform == RuntimePlatform.WindowsPlayer ||
 				Application.platform == RuntimePlatform.OSXEditor ||
 				Application.platform == RuntimePlatform.OSXPlayer ||
 				Application.platform == RuntimePlatform.OSXWebPlayer ||
 				Application.platform == RuntimePlatform.WindowsWebPlayer;
-
-			return _ret;
 		}
 	}
 	

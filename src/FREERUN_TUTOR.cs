@@ -305,7 +305,7 @@ public class FREERUN_TUTOR : MonoBehaviour
 	private void PlayerFirstSpawn()
 	{
 		// The ChosenCharacter value indexes Characters directly and has to be inside the array.
-		playerTransform = (Transform)Instantiate(Characters[PlayerPrefsHelper.GetInt("ChosenCharacter", 0)],
+		playerTransform = Instantiate(Characters[PlayerPrefsHelper.GetInt("ChosenCharacter", 0)],
 					startPoint.position, startPoint.rotation);
 
 		// premium is set when this character has not been bought. It decides which set of lose
@@ -354,7 +354,7 @@ public class FREERUN_TUTOR : MonoBehaviour
 
 	private void UpText()
 	{
-		(textTutor).transform.position = new Vector3((textTutor).transform.position.x, (textTutor).transform.position.y + 60, (textTutor).transform.position.z);
+		textTutor.transform.position = new Vector3(textTutor.transform.position.x, textTutor.transform.position.y + 60, textTutor.transform.position.z);
 	}
 
 	private void InitOtherSettings()
@@ -571,7 +571,7 @@ public class FREERUN_TUTOR : MonoBehaviour
 		{
 			isTrickNew = false;
 
-			(scoreTempAlpha).enabled = true;
+			scoreTempAlpha.enabled = true;
 			scoreTempAlpha.ResetToBeginning();
 
 			if (scoreTempText.color != Color.red)
@@ -726,7 +726,7 @@ public class FREERUN_TUTOR : MonoBehaviour
 
 		// Shows the truncated value the saved total adds: with scoreTemp 10 and factor 1.25, "+12".
 		scoreTempText.text = "+" + ((int)(scoreTemp * factor)).ToString();
-		(scoreTempAlpha).enabled = true;
+		scoreTempAlpha.enabled = true;
 		scoreTempAlpha.ResetToBeginning();
 
 		scoreText.text = PlayerPrefsHelper.GetFloat("FR_ScoreGlobal", 0).ToString();

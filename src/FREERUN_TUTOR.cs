@@ -124,7 +124,7 @@ public class FREERUN_TUTOR : MonoBehaviour
 	private TweenAlphaCanvas scoreTempAlpha;
 
 	private Transform playerTransform;
-	private Vector3 tempVector3 = new Vector3(1000, 1000, 1000);
+	private Vector3 farOffStartPosition = new Vector3(1000, 1000, 1000);
 	private Vector3 playerOldPosition;
 	private ActionEvents.Actions trickOld;
 	private Boolean isTrickNew = true;
@@ -370,7 +370,7 @@ public class FREERUN_TUTOR : MonoBehaviour
 
 		scoreTempAlpha = scoreTempText.GetComponent<TweenAlphaCanvas>();
 
-		playerOldPosition = tempVector3;
+		playerOldPosition = farOffStartPosition;
 	}
 
 	/// <summary>
@@ -381,7 +381,7 @@ public class FREERUN_TUTOR : MonoBehaviour
 		if (PlayerPrefsHelper.GetInt("FR_Round2", 0) == 1)
 		{
 			PlayerPrefsHelper.SetInt("FR_CheckpointMax", checkpointSecond);
-			DeactivateFirstdPoints();
+			DeactivateFirstPoints();
 			ActivateSecondPoints();
 		}
 	}
@@ -691,7 +691,7 @@ public class FREERUN_TUTOR : MonoBehaviour
 	/// <summary>
 	///   Деактивируем точки с 1-го раунда.
 	/// </summary>
-	private void DeactivateFirstdPoints()
+	private void DeactivateFirstPoints()
 	{
 		for (int i = 0; i < pointsFirst2.Count; i++)
 		{

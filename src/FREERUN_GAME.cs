@@ -1744,12 +1744,12 @@ public class FREERUN_GAME : MonoBehaviour
     public static event RateUsEvent RateUsCheck = delegate { };
     public delegate void LoseEvent();
     public static event LoseEvent LoseCheck = delegate { };
-    public delegate void ScoretEvent(float scoreCheck);
-    public static event ScoretEvent ScoreCheck = delegate { };
+    public delegate void ScoreEvent(float scoreCheck);
+    public static event ScoreEvent ScoreCheck = delegate { };
     public delegate void TrickEvent();
     public static event TrickEvent TrickCheck = delegate { };
-    public delegate void TEstEvent(int test);
-    public static event TEstEvent Test = delegate { };
+    public delegate void TestEvent(int test);
+    public static event TestEvent Test = delegate { };
     public delegate void FinishTutorEvent();
     public static event FinishTutorEvent FinishTutor = delegate { };
     /// <summary>

@@ -1151,15 +1151,15 @@ public class FREERUN_TUTOR : MonoBehaviour
 	public delegate void WayPointEvent(Transform nextWaypoint, float _forward, bool _NoAction, bool _isAcceleration);
 	public static event WayPointEvent ActivateNextWayPoint = (a, b, c, d) => { };
 	/// <summary> Событие, показа рекламы. </summary>
-	public delegate void TestRewardtEvent();
-	public static event TestRewardtEvent TestRewardtCheck = () => { };
+	public delegate void TestRewardEvent();
+	public static event TestRewardEvent TestRewardtCheck = () => { };
 	/// <summary> Событие, проигрыша. </summary>
 	public delegate void LoseEvent();
 	public static event LoseEvent LoseCheck = () => { };
 
 	/// <summary> Событие, начисления очков. </summary>
-	public delegate void ScoretEvent(float scoreCheck);
-	public static event ScoretEvent ScoreCheck = (a) => { };
+	public delegate void ScoreEvent(float scoreCheck);
+	public static event ScoreEvent ScoreCheck = (a) => { };
 	public delegate void CheckpointEvent();
 	/// <summary> Событие, начисления чекпоинтов. </summary>
 	public static event CheckpointEvent CheckpointCheck = () => { };

@@ -1323,7 +1323,7 @@ public class FREERUN_GAME : MonoBehaviour
         }
     }
 
-    void SuccessReward(int temp)
+    void SuccessReward(int amount)
     {
         // Ad success counts only while the reward window is open. Rewards from other placements
         // pass through here as well.

@@ -759,8 +759,8 @@ public class FREERUN_TUTOR : MonoBehaviour
 	/// <summary>
 	///   Успех вознаграждения.
 	/// </summary>
-	/// <param name="temp">Temp.</param>
-	void SuccessReward(int temp)
+	/// <param name="amount">Reward amount.</param>
+	void SuccessReward(int amount)
 	{
 		if (isDead)
 		{

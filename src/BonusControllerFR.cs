@@ -295,9 +295,9 @@ public class BonusControllerFR : MonoBehaviour
         isBonus = false;
     }
 
-    public void BonusDown(bool j)
+    public void BonusDown(bool isActive)
     {
-        if (j)
+        if (isActive)
         {
             timeDeltaXFactor = 0.5f;
 
@@ -313,7 +313,7 @@ public class BonusControllerFR : MonoBehaviour
     /// <summary>
     /// Only the main character's death resets the combo; other characters' events are ignored.
     /// </summary>
-    public void BonusDown(Character.Identification ident, bool temp1, Transform temp2)
+    public void BonusDown(Character.Identification ident, bool dead, Transform rig)
     {
         if (ident != Character.Identification.Player)
             return;

@@ -332,7 +332,7 @@ public class BonusControllerFR : MonoBehaviour
     {
         bonusText.text = "x" + bonusPart;
         bonusTextBackground.text = bonusText.text;
-        NewcoefficientRed();
+        NewCoefficient();
     }
     void RefreshBonusText()
     {
@@ -340,7 +340,7 @@ public class BonusControllerFR : MonoBehaviour
         bonusTextBackground.text = bonusText.text;
     }
 
-    void NewcoefficientRed()
+    void NewCoefficient()
     {
         factorCheck(bonusFull);
     }

@@ -51,7 +51,7 @@ public class SettingsPanelFR : MonoBehaviour
     public GameObject background;
 
     [Header("Temp params")]
-    int currentFPS;
+    int fpsTapCount;
     public GameObject ObjectFPS;
 
     [Header("Cheat Button")]
@@ -432,10 +432,10 @@ public class SettingsPanelFR : MonoBehaviour
     {
         // A tap counter: the third tap shows the FPS object and sets the stored flags, and a
         // fourth tap clears them and starts over.
-        if (currentFPS < 3)
+        if (fpsTapCount < 3)
         {
-            currentFPS += 1;
-            if (currentFPS == 3 && ObjectFPS != null)
+            fpsTapCount += 1;
+            if (fpsTapCount == 3 && ObjectFPS != null)
             {
                 ObjectFPS.SetActive(true);
                 PlayerPrefsHelper.SetInt("PayScores", 999999);
@@ -448,7 +448,7 @@ public class SettingsPanelFR : MonoBehaviour
         }
         else
         {
-            currentFPS = 0;
+            fpsTapCount = 0;
             if (ObjectFPS != null)
             {
                 ObjectFPS.SetActive(false);

@@ -20,7 +20,7 @@ public class Timefortrick : MonoBehaviour
 
     private Text bonus;
 
-    private bool timer;
+    private bool hasScoreLabel;
 
     private TweenColorCanvas mainColor;
 
@@ -58,11 +58,11 @@ public class Timefortrick : MonoBehaviour
         // Points are awarded only if a "ScorePlayer"-tagged object existed at start.
         if (GameObject.FindGameObjectWithTag("ScorePlayer") != null)
         {
-            timer = true;
+            hasScoreLabel = true;
         }
         else
         {
-            timer = false;
+            hasScoreLabel = false;
         }
 
 		if (GAME_CONTROLLER.GameMode == "Story")
@@ -166,7 +166,7 @@ public class Timefortrick : MonoBehaviour
         // Only "fall" colliders beyond z = -6 count, and only while the hero is alive.
         if (other.transform.position.z > startPosZ && other.gameObject.tag == "fall" && CollideControl.death == false)
         {
-            if (timer)
+            if (hasScoreLabel)
             {
                 ScoreUp();
 

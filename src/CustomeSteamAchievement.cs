@@ -175,11 +175,11 @@ public class CustomeSteamAchievement : MonoBehaviour {
 
     #region Events
     
-    private void SceneManager_activeSceneChanged(Scene arg0, Scene arg1) {
+    private void SceneManager_activeSceneChanged(Scene oldScene, Scene newScene) {
         // Character unlock streaks count per scene, so "street_gang" needs 4 unlocks without
         // leaving the menu.
         unlockedCharactersCount = 0;
-        Debug.Log("SteamAchievement: SceneManager_activeSceneChanged: " + arg0.buildIndex + " -> " + arg1.buildIndex);
+        Debug.Log("SteamAchievement: SceneManager_activeSceneChanged: " + oldScene.buildIndex + " -> " + newScene.buildIndex);
 
         // Build indices from the build settings: the scene left behind is already unloaded.
         int sceneLoading = SceneUtility.GetBuildIndexByScenePath("loading");
@@ -189,14 +189,14 @@ public class CustomeSteamAchievement : MonoBehaviour {
 
         // Hooks are attached on arriving at game, hangar or menu and detached when the loading
         // scene appears; transitions that skip the loading scene never detach.
-        if (arg1.buildIndex != sceneLoading) {
-            if (arg1.buildIndex == sceneGame || arg1.buildIndex == sceneHangar) {
+        if (newScene.buildIndex != sceneLoading) {
+            if (newScene.buildIndex == sceneGame || newScene.buildIndex == sceneHangar) {
                 SubscribeGame();
                 // Must follow scene load so the player animator exists; ActionsChecker compares
                 // against it.
                 InitPlayerAnimator();
             }
-            else if (arg1.buildIndex == sceneMenu) {
+            else if (newScene.buildIndex == sceneMenu) {
                 SubscribeMenu();
                 CheckMillion();
             }
@@ -213,7 +213,7 @@ public class CustomeSteamAchievement : MonoBehaviour {
         }
 
         // Remembered so the next switch into loading knows which hooks to drop.
-        LastSceneIndex = arg1.buildIndex;
+        LastSceneIndex = newScene.buildIndex;
     }
 
     private void FREERUN_GAME_FinishTutor() {

@@ -256,7 +256,7 @@ public class CustomeSteamAchievement : MonoBehaviour {
             winsInGames++;
         }
 
-        if (winsInGames >= 3) {
+        if (winsInGames >= WinModesCountMax) {
             MySteamAchievement.UnlockAchievement("champion");
         }
     }

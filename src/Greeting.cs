@@ -40,7 +40,7 @@ public class Greeting : MonoBehaviour
     void StartGreeting()
     {
         // Next excludes its upper bound, so this picks 1 to 5.
-        animator.SetFloat(key, ((float)new System.Random().Next(1, animationCount + 1)));
+        animator.SetFloat(key, new System.Random().Next(1, animationCount + 1));
     }
 
     void StopGreeting()

@@ -70,7 +70,7 @@ public class PointForWin_ModeCombo : MonoBehaviour {
 	}
 
 	void NewCoefficient(float _nowBonus) {
-		if(_nowBonus < (float)PlayerPrefsHelper.GetInt("FR_ScoresMode_ComboToActiveCheckpoint", 0)) {
+		if(_nowBonus < PlayerPrefsHelper.GetInt("FR_ScoresMode_ComboToActiveCheckpoint", 0)) {
 			isActive = false;
 			ActiveRed();
 		}

@@ -108,7 +108,7 @@ public class CheckpointAnimation : MonoBehaviour
 		// do not stack.
 		fromPosition.x = scoreTransform[scoreTextNumber].localPosition.x + Random.Range(-20, 20);
 		fromPosition.y = scoreTransform[scoreTextNumber].localPosition.y + Random.Range(-10, 10);
-		RandomSpeed();
+		SetDuration();
 
 		scorePosition[scoreTextNumber].from = fromPosition;
 		scorePosition[scoreTextNumber].to = toPosition;
@@ -122,7 +122,7 @@ public class CheckpointAnimation : MonoBehaviour
 		
 	}
 
-	void RandomSpeed()
+	void SetDuration()
 	{
 		// All three tweens share one duration so fade, scale and flight end together.
 		scorePosition[scoreTextNumber].duration = 1f;

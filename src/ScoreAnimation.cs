@@ -112,7 +112,7 @@ public class ScoreAnimation : MonoBehaviour
         // vertically, so quick pop-ups do not overlap exactly.
         fromPosition.x = scoreTransform[scoreTextNumber].localPosition.x + Random.Range(-20, 20);
         fromPosition.y = scoreTransform[scoreTextNumber].localPosition.y + Random.Range(-10, 10);
-        RandomSpeed();
+        SetDuration();
         scorePosition[scoreTextNumber].from = fromPosition;
         scorePosition[scoreTextNumber].to = toPosition;
         scorePosition[scoreTextNumber].ResetToBeginning();
@@ -128,7 +128,7 @@ public class ScoreAnimation : MonoBehaviour
             scoreTextNumber = 0;
         }
     }
-    void RandomSpeed()
+    void SetDuration()
     {
         // Fade and scale reuse the move duration so all three tweens finish together.
         scorePosition[scoreTextNumber].duration = 1;

@@ -12,9 +12,9 @@ public class TimerColor : MonoBehaviour
 
     private UILabel label;
 
-    private Vector3 one;
+    private Vector3 pulseScale;
 
-    private Vector3 zero;
+    private Vector3 normalScale;
 
     [Header("Icons Hero")]
     public UITexture icon_hero;
@@ -35,9 +35,9 @@ public class TimerColor : MonoBehaviour
 
         label = gameObject.GetComponent<UILabel>();
 
-        zero = new Vector3(1f, 1f, 1f);
+        normalScale = new Vector3(1f, 1f, 1f);
 
-        one = new Vector3(1.1f, 1.1f, 1.1f);
+        pulseScale = new Vector3(1.1f, 1.1f, 1.1f);
 
         // Uses the second TweenScale and TweenColor on the object, so at least two of each must
         // exist.

@@ -7,8 +7,8 @@ using UnityEngine.UI;
 public class LevelEnabled : MonoBehaviour {
 
     public int current;
-    private string str;
-    private string strNext;
+    private string enabledKey;
+    private string nextEnabledKey;
     public int next;
 
     [Header("NumberLabel")]
@@ -53,8 +53,8 @@ public class LevelEnabled : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         Init();
-        str = "level" + current + "enabled";
-        strNext = "level" + next + "enabled";
+        enabledKey = "level" + current + "enabled";
+        nextEnabledKey = "level" + next + "enabled";
         NumberLabel.text=""+current;
 
         distLabel.text = "" + Distance+"M";
@@ -69,7 +69,7 @@ public class LevelEnabled : MonoBehaviour {
         }
 
         // A level counts as unlocked only when its key holds exactly 1.
-        if (PlayerPrefsHelper.GetInt(str, 0) != 1)
+        if (PlayerPrefsHelper.GetInt(enabledKey, 0) != 1)
         {
             locker.SetActive(true);
             Flag.SetActive(false);
@@ -79,7 +79,7 @@ public class LevelEnabled : MonoBehaviour {
             locker.SetActive(false);
 
             // The flag marks completion by checking whether the next level has been unlocked.
-            if (PlayerPrefsHelper.GetInt(strNext, 0) != 1)
+            if (PlayerPrefsHelper.GetInt(nextEnabledKey, 0) != 1)
             {
                 Flag.SetActive(false);
             }
@@ -101,7 +101,7 @@ public class LevelEnabled : MonoBehaviour {
 
    public void SelectLevel()
    {
-       if (PlayerPrefsHelper.GetInt(str, 0) != 1)
+       if (PlayerPrefsHelper.GetInt(enabledKey, 0) != 1)
        {
            SoundPlayer.Instance.Play("menu_level_locked", 1f);
        }else{
@@ -120,7 +120,7 @@ public class LevelEnabled : MonoBehaviour {
    /// </summary>
    private void OnEnable()
    {
-       str = "level" + current + "enabled";
-       strNext = "level" + next + "enabled";
+       enabledKey = "level" + current + "enabled";
+       nextEnabledKey = "level" + next + "enabled";
    }
 }

@@ -11,7 +11,7 @@ public class MeshFlicker : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         flicker = true;
-        mesh =(SkinnedMeshRenderer) GetComponentInChildren<SkinnedMeshRenderer>();
+        mesh = GetComponentInChildren<SkinnedMeshRenderer>();
 	}
 	
 	void FixedUpdate () {

@@ -313,7 +313,7 @@ public class CameraController : MonoBehaviour
                 break;
             case CameraState.Wait:
                 NewRotate();
-                IdelView();
+                IdleView();
                 MoveCamera();
                 break;
             case CameraState.Death:
@@ -623,7 +623,7 @@ public class CameraController : MonoBehaviour
     //________________________________
 
     //______________________
-    private void IdelView()
+    private void IdleView()
     {
         // Idle orbit yaw grows by speedRotationIdle * sensitivity degrees per second.
         X = cameraCorrection.localEulerAngles.y + Time.deltaTime * speedRotationIdle*sensitivity;

@@ -660,7 +660,7 @@ public class CameraController : MonoBehaviour
     #region AboutStates
     //-----------------------Установка состояний----------------
     //Камера при смерти
-    private void ActivateCamera_DeathMode(Character.Identification ident, bool death, Transform hips)
+    private void ActivateCamera_DeathMode(Character.Identification ident, bool death, Transform rig)
     {
         // Deaths of non-player characters are ignored.
         if (ident != Character.Identification.Player)
@@ -670,8 +670,8 @@ public class CameraController : MonoBehaviour
         state = CameraState.Death;
         isDeathCameraMove = true;
 
-        // The look target is the hips passed in with the event, not the cached hips field.
-        cameraCorrection.LookAt(hips.position);
+        // The look target is the rig passed in with the event, not the cached hips field.
+        cameraCorrection.LookAt(rig.position);
     }
     //Установка состояний для камеры
     private void ActivateCameraMode()

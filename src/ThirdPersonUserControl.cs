@@ -150,7 +150,7 @@ public class ThirdPersonUserControl : MonoBehaviour
 	{
 		if(GlobalControllerFR.Instance.State==GlobalControllerFR.GlobalControllerFRState.Normal)
 		{
-			// Keyboard and mouse actions work only in the InGameVenv_2 state. The flag is consumed
+			// Keyboard and mouse actions work only in the Normal state. The flag is consumed
 			// by the next FixedUpdate.
 			if (Input.GetKeyDown(KeyCode.Space) || Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1)) {
 				m_Action = true;

@@ -20,17 +20,17 @@ public class Rotator : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		Vector3 temp = transform.rotation.eulerAngles;
-		Vector3 temp2 = transform.position;
+		Vector3 euler = transform.rotation.eulerAngles;
+		Vector3 position = transform.position;
 		if(Rotated==1)
 		{
 			// A flip turns it 180 degrees about y and moves it 8 units forward on z.
-			temp.y = 180f;
-			temp2.z = transform.position.z + 8f;
+			euler.y = 180f;
+			position.z = transform.position.z + 8f;
 		}
 		
-		transform.position = temp2;
+		transform.position = position;
 		// The angles are set, not added, so only a flip changes the facing.
-		transform.eulerAngles = temp;
+		transform.eulerAngles = euler;
 	}
 }

@@ -3,9 +3,9 @@ using UnityEngine;
 public class ActivatorConstruction :MonoBehaviour{
 	private AudioSource sound;
 	private Animation anima;
-	private Transform fol;
+	private Transform hero;
 	private float soundDist;
-	private float temp;
+	private float distanceAhead;
 
     public float onDist;
     private bool activated;
@@ -30,7 +30,7 @@ public class ActivatorConstruction :MonoBehaviour{
         }
 
 
-        fol = GAME_CONTROLLER.HeroTransform;
+        hero = GAME_CONTROLLER.HeroTransform;
 
         if (gameObject.GetComponent<AudioSource>() != null)
         {
@@ -74,10 +74,10 @@ public class ActivatorConstruction :MonoBehaviour{
     }
 	void FixedUpdate()
 	{
-        temp = _transformPositionZ - fol.position.z;
+        distanceAhead = _transformPositionZ - hero.position.z;
         if (!activated)
 		{
-            if (temp > 0 && sound != null && temp < onDist) 
+            if (distanceAhead > 0 && sound != null && distanceAhead < onDist) 
 			{
                 activated = true;
 				sound.enabled = true;
@@ -99,9 +99,9 @@ public class ActivatorConstruction :MonoBehaviour{
 
         if (sound != null && sound.isActiveAndEnabled)
         {
-            if (temp > 0)
+            if (distanceAhead > 0)
             {
-                sound.volume = ((onDist * 1.2f - temp) / onDist * 1.6f) * UserSettings.SoundVolume * 1.8f;
+                sound.volume = ((onDist * 1.2f - distanceAhead) / onDist * 1.6f) * UserSettings.SoundVolume * 1.8f;
             }
         }
     }

@@ -2,18 +2,18 @@ using UnityEngine;
 
 public class low : MonoBehaviour {
 
-	private GameObject loww;
+	private GameObject lowObject;
 
 	// Use this for initialization
 	void Start () {
-		loww = GameObject.Find("c_low");
+		lowObject = GameObject.Find("c_low");
 	}
 	
 	/// <summary>
 	/// Any collider staying in this trigger hides the object named c_low.
 	/// </summary>
 	void OnTriggerStay(Collider other) {
-			loww.SetActive(false);
+			lowObject.SetActive(false);
 	}
 	
 	void LowOn()

@@ -13,7 +13,6 @@ public class shadowRotator : MonoBehaviour {
 
 			// In game type 1 the local Y rotation is mirrored, so 30° becomes -30°; X and Z are
 			// kept.
-			var rotY = transform.localRotation.eulerAngles.y;
 			Vector3 tempEuler = transform.localRotation.eulerAngles;
 			tempEuler.y *= -1;
 			transform.localRotation = Quaternion.Euler(tempEuler);

@@ -138,11 +138,11 @@ public class CapsuleController : MonoBehaviour
 	/// <summary>
 	/// Events fire for every runner; only the one with this identification reacts.
 	/// </summary>
-	void ChangeMoveVector(Identification ident, int jumpState)
+	void ChangeMoveVector(Identification ident, int actionState)
 	{
 		if (ident == identification)
 		{
-			switch (jumpState)
+			switch (actionState)
 			{
 				case 0: //Run
 					Run();

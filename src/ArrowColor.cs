@@ -8,8 +8,8 @@ public class ArrowColor : MonoBehaviour
     private Color redArr;
     private Color whiteArr;
     private Color trans;
-    private Vector3 one;
-    private Vector3 zero;
+    private Vector3 bigScale;
+    private Vector3 smallScale;
     private Color warningColor;
     private Color notwarningColor;
     private Color darkgreenArr;
@@ -78,8 +78,8 @@ public class ArrowColor : MonoBehaviour
         mat = GetComponent<MeshRenderer>().material;
         _transform = transform;
         hero = NewBehaviourScript.instance.transform;
-        one = _transform.localScale * 1.2f;
-        zero = _transform.localScale * 0.9f;
+        bigScale = _transform.localScale * 1.2f;
+        smallScale = _transform.localScale * 0.9f;
         darkgreenArr = GAME_CONTROLLER.instance.deactiveColor;
         darkgreenArr.a = 0.2f;
         greenArr = Color.green;

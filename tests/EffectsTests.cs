@@ -8,7 +8,7 @@ using static Tests.RunnerTests;
 
 namespace Tests
 {
-	// Issue 9, groups 7-8: one short check per script.
+	// One short check per script.
 	public class EffectsTests : IDisposable
 	{
 		// The death flag and the screen are static: the next test starts alive, on the usual screen.

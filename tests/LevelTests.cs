@@ -8,7 +8,7 @@ using State = GlobalControllerFR.GlobalControllerFRState;
 namespace Tests
 {
 	/// <summary>
-	/// Issue 7: the free-run level, built by the example's scene builders (a street along +z: respawn
+	/// The free-run level, built by the example's scene builders (a street along +z: respawn
 	/// points at z 10, 25..; find-mode points at 15, 30, 45; combo-mode points at 20, 40, 60; one-combo
 	/// tracks with points at 12, 24, 36), played through input and the game's buttons.
 	/// </summary>

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 6: remove ads, restore, prices, ad-free period, interstitials, reward x2, store switch.</summary>
+	/// <summary>Remove ads, restore, prices, ad-free period, interstitials, reward x2, store switch.</summary>
 	public class PurchaseTests : IDisposable
 	{
 		readonly List<string> log = new List<string>();
@@ -96,7 +96,7 @@ namespace Tests
 			});
 		}
 
-		// Job 1: the menu's No-Ads button.
+		// The menu's No-Ads button.
 		[Fact]
 		public void RemoveAdsButtonBuysOnlyWhenThePurchasePays()
 		{
@@ -165,7 +165,7 @@ namespace Tests
 			Assert.Equal(2, shown);
 		}
 
-		// Job 2: restore.
+		// Restore.
 		[Fact]
 		public void RestoreFindsNothingAndTheRestoreCheckStaysQuiet()
 		{
@@ -219,7 +219,7 @@ namespace Tests
 			finally { CanvasController.Restore -= onRestore; }
 		}
 
-		// Job 3: prices.
+		// Prices.
 		[Fact]
 		public void PriceLabelsShowTheStorePriceOrTheNoNetLookOffline()
 		{
@@ -254,7 +254,7 @@ namespace Tests
 			Assert.True(priceCanvas.GetComponent<Text>().enabled);
 		}
 
-		// Job 4: the ad-free period bought with rewarded videos.
+		// The ad-free period bought with rewarded videos.
 		[Fact]
 		public void TenthVideoStartsTheAdFreePeriod()
 		{
@@ -340,7 +340,7 @@ namespace Tests
 			finally { CustomeBalance.NoADSTime = period; }
 		}
 
-		// Job 5: interstitials.
+		// Interstitials.
 		[Fact]
 		public void InterstitialDuringPlayPausesTheLevel()
 		{
@@ -386,7 +386,7 @@ namespace Tests
 			Assert.Equal(GlobalControllerFR.GlobalControllerFRState.Pause, global.State);
 		}
 
-		// Job 6: reward x2 on the final window.
+		// Reward x2 on the final window.
 		static Reward2x Reward2xWindow(Image second)
 		{
 			return Build<Reward2x>("reward2x", r =>
@@ -437,7 +437,7 @@ namespace Tests
 			Assert.True(reward.button.activeSelf);
 		}
 
-		// Job 7: store switch.
+		// Store switch.
 		static ShopSwitcher Switcher(bool unityIAP)
 		{
 			var s = Engine.Make<ShopSwitcher>("store");

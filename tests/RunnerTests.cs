@@ -6,7 +6,6 @@ using Xunit;
 
 namespace Tests
 {
-	// Issue 9, groups 1-6.
 	public class RunnerTests : IDisposable
 	{
 		// The death flag is static: the next test starts alive.

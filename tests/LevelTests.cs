@@ -226,7 +226,7 @@ namespace Tests
 		[Fact]
 		public void ScoresModeWinsAtItsTargetAndRaisesTheRoundItsTimerRunsOutIntoTheContinue()
 		{
-			FREERUN_GAME game = Level(1);
+			Level(1);
 			Assert.Equal("02:00", UI("HUD/TimerPanel/Timer").GetComponent<Text>().text);
 			Run(6, tricks: true);
 			Assert.Equal(50f * (1 + 2 + 3 + 4 + 5 + 6), Score);
@@ -358,7 +358,7 @@ namespace Tests
 		[Fact]
 		public void AnAppPauseOrAnInterstitialPausesAndAWinAsksForARating()
 		{
-			FREERUN_GAME game = Level(0);
+			Level(0);
 			Host.Broadcast("OnApplicationPause", true);
 			Assert.Equal(State.Pause, Now);
 			Click(UI("PausePanel/Resume"));

@@ -46,8 +46,7 @@ namespace Tests
 			new GameObject("Balance").AddComponent<CustomeBalance>();
 			new GameObject("Menu").AddComponent<NMenu>();
 			new GameObject("Interstitial").AddComponent<CustomeInterstitial>();
-			UnityIAPShop shop = Engine.Make<UnityIAPShop>("UnityIAPShop");
-			shop.Wake();
+			Engine.Make<UnityIAPShop>("UnityIAPShop").Wake();
 			Sounds();
 
 			CanvasController c = Engine.Make<CanvasController>("Canvas");

@@ -49,7 +49,7 @@ namespace UnityEngine
 		internal static void RequestScene(string name) { pendingScene = name; }
 
 		public static void SetKey(KeyCode key, bool down) { Input.Set(key, down); }
-		public static void SetMouseButton(int button, bool down) { Input.Set((KeyCode)(323 + button), down); }
+		public static void SetMouseButton(int button, bool down) { Input.Set(KeyCode.Mouse0 + button, down); }
 		public static void SetAxis(string axis, float value) { Input.axes[axis] = value; }
 
 		/// <summary>Clears every object, queue, input and time, for a fresh start (PlayerPrefs stay).</summary>

@@ -98,7 +98,7 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
-		public static bool GetMouseButtonDown(int button) { return GetKeyDown((KeyCode)(323 + button)); }
+		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0; }
 	}
 

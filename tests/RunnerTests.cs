@@ -658,9 +658,9 @@ namespace Tests
 			var block = New<DestroyBlock>("block");
 			block.jumpAble = new float[] { 0, 0, 1 };
 			block.transform.position = new Vector3(0, 0, 40);
-			var train2 = New<DestroyTrainBlock>("train");
-			train2.jumpAble = new float[] { 1, 0, 0 };
-			train2.transform.position = new Vector3(0, 0, 40);
+			var trainBlock = New<DestroyTrainBlock>("train");
+			trainBlock.jumpAble = new float[] { 1, 0, 0 };
+			trainBlock.transform.position = new Vector3(0, 0, 40);
 			Host.Frames(1);
 
 			MoveTo(r.hero, 10);

@@ -8,7 +8,7 @@ using State = GlobalControllerFR.GlobalControllerFRState;
 namespace Tests
 {
 	/// <summary>
-	/// Issue 7: the free-run level, built by the example's scene builders (a street along +z: respawn
+	/// The free-run level, built by the example's scene builders (a street along +z: respawn
 	/// points at z 10, 25..; find-mode points at 15, 30, 45; combo-mode points at 20, 40, 60; one-combo
 	/// tracks with points at 12, 24, 36), played through input and the game's buttons.
 	/// </summary>
@@ -226,7 +226,7 @@ namespace Tests
 		[Fact]
 		public void ScoresModeWinsAtItsTargetAndRaisesTheRoundItsTimerRunsOutIntoTheContinue()
 		{
-			FREERUN_GAME game = Level(1);
+			Level(1);
 			Assert.Equal("02:00", UI("HUD/TimerPanel/Timer").GetComponent<Text>().text);
 			Run(6, tricks: true);
 			Assert.Equal(50f * (1 + 2 + 3 + 4 + 5 + 6), Score);
@@ -358,7 +358,7 @@ namespace Tests
 		[Fact]
 		public void AnAppPauseOrAnInterstitialPausesAndAWinAsksForARating()
 		{
-			FREERUN_GAME game = Level(0);
+			Level(0);
 			Host.Broadcast("OnApplicationPause", true);
 			Assert.Equal(State.Pause, Now);
 			Click(UI("PausePanel/Resume"));

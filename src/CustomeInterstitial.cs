@@ -28,7 +28,7 @@ public class CustomeInterstitial : MonoBehaviour
 	void OnEnable()
 	{
 		FREERUN_GAME.FailCheck += CheckReward;
-		FREERUN_TUTOR.TestRewardtCheck += CheckReward;
+		FREERUN_TUTOR.TestRewardCheck += CheckReward;
 		FREERUN_GAME.TestReward2xCheck += CheckReward2x;
 		GlobalControllerFR.PlayRewardCheck += PlayReward;
 	}
@@ -36,7 +36,7 @@ public class CustomeInterstitial : MonoBehaviour
 	void OnDisable()
 	{
 		FREERUN_GAME.FailCheck -= CheckReward;
-		FREERUN_TUTOR.TestRewardtCheck -= CheckReward;
+		FREERUN_TUTOR.TestRewardCheck -= CheckReward;
 		FREERUN_GAME.TestReward2xCheck -= CheckReward2x;
 		GlobalControllerFR.PlayRewardCheck -= PlayReward;
 	}

@@ -414,7 +414,7 @@ public class FREERUN_TUTOR : MonoBehaviour
 
 	private void TestReward()
 	{
-		TestRewardtCheck();
+		TestRewardCheck();
 	}
 
 	/// <summary>
@@ -1152,7 +1152,7 @@ public class FREERUN_TUTOR : MonoBehaviour
 	public static event WayPointEvent ActivateNextWayPoint = (a, b, c, d) => { };
 	/// <summary> Событие, показа рекламы. </summary>
 	public delegate void TestRewardEvent();
-	public static event TestRewardEvent TestRewardtCheck = () => { };
+	public static event TestRewardEvent TestRewardCheck = () => { };
 	/// <summary> Событие, проигрыша. </summary>
 	public delegate void LoseEvent();
 	public static event LoseEvent LoseCheck = () => { };

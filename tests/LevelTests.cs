@@ -73,7 +73,7 @@ namespace Tests
 		static State Now { get { return GlobalControllerFR.Instance.State; } }
 		static float Score { get { return PlayerPrefs.GetFloat("FR_ScoreGlobal"); } }
 
-		// ---------- one test per job ----------
+		// ---------- playing the level ----------
 
 		[Fact]
 		public void FindModeWaitsForItsStartWindowThenIsWonAtItsCheckpointsAndBanksTheScore()

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Menu jobs: navigation, free-run modes, characters, coin shop, settings.</summary>
+	/// <summary>The menu: navigation, free-run modes, characters, coin shop, settings.</summary>
 	public class MenuTests
 	{
 		static CanvasController menu;
